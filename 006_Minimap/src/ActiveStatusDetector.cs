@@ -1,0 +1,34 @@
+using UnityEngine;
+
+namespace Minimap
+{
+    /// <summary>
+    /// Holds the GameObject's activeInHierarchy as of the last Start or Update.
+    /// </summary>
+    public class ActiveStatusDetector : MonoBehaviour
+    {
+        public bool IsActive = false;
+        /// <summary>
+        /// Sets the value before the first Update, so readers never see the default false on an
+        /// active object.
+        /// </summary>
+        void Start()
+        {
+            // Initialize the IsActive property with the current state of the GameObject
+            IsActive = gameObject.activeInHierarchy;
+        }
+
+        void Update()
+        {
+            // Check if the activeInHierarchy property is true and update the IsActive property accordingly
+            if (gameObject.activeInHierarchy == true)
+            {
+                IsActive = true;
+            }
+            else
+            {
+                IsActive = false;
+            }
+        }
+    }
+}
