@@ -92,7 +92,7 @@ namespace GodMode
             try
             {
                 GameObject playerObj = GameObject.Find("PLAYER");
-                GameObject satsumaObj = GameObject.Find("SATSUMA(557kg)");
+                GameObject satsumaObj = GameObject.Find("SATSUMA(557kg, 248)");
                 //What state is player in?
                 foreach (Fsm fsm in Fsm.FsmList)
                 {
@@ -102,7 +102,7 @@ namespace GodMode
                         {
                             // Only a PlayerTrigger whose topmost ancestor is the car counts, so
                             // triggers on other vehicles are ignored.
-                            if (fsm.GameObject.transform.root.name == "SATSUMA(557kg)")
+                            if (fsm.GameObject.transform.root.name == "SATSUMA(557kg, 248)")
                             {
                                 if (fsmState.Name == "Player in car")
                                 {
@@ -184,7 +184,7 @@ namespace GodMode
         {
             // If the car is not found, the call below throws and the catch logs it instead of
             // letting the window's draw fail.
-            GameObject satsuma = GameObject.Find("SATSUMA(557kg)");
+            GameObject satsuma = GameObject.Find("SATSUMA(557kg, 248)");
             try
             {
                 #region Tightness Locks

@@ -16,7 +16,7 @@ namespace Minimap
         public static string _colorRed = "red";
         public static string _colorWhite = "white";
         public static string _modName = "[Minimap]: ";
-        public static void ConsolePrint(string message, string color_name, bool bold)
+        public static void ConsolePrint(string message, string color_name, bool bold = false)
         {
             if (bold)
             {
@@ -29,7 +29,7 @@ namespace Minimap
             }
         }
 
-        public static void ConsolePrintError(string message, bool bold)
+        public static void ConsolePrintError(string message, bool bold = false)
         {
             if (bold)
             {

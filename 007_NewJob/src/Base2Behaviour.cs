@@ -300,7 +300,7 @@ namespace NewJob{
                 GameObject[] cajaloco = new GameObject[saved.save[0].spawned.Length];
                 for (int i = 0; i < cajaloco.Length; i++)
                 {
-                    CajaManzana2Behaviour c1 = Instantiate(ModBehaviour.m_bundle.LoadAsset<GameObject>("cajamanzana")).AddComponent<CajaManzana2Behaviour>();
+                    CajaManzana2Behaviour c1 = Instantiate(ModBehaviour.m_bundle.LoadAsset<GameObject>("cajanaranja")).AddComponent<CajaManzana2Behaviour>();
                     cajaloco[i] = c1.gameObject;
                     cajaloco[i].GetComponent<CajaManzana2Behaviour>().spawneado = saved.save[0].spawned[i];
                     cajaloco[i].GetComponent<CajaManzana2Behaviour>().nummanzanas = saved.save[0].nummanzanas[i];

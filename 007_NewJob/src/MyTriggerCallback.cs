@@ -32,7 +32,7 @@ namespace NewJob
 					baase2.cajasllenasmetidas ++;
 		                        baase2.acumulado += baase2.preciocaja;
 					baase2.tienecaja --;
-					Object.Destroy(collider.gameObject);
+					Destroy(collider.gameObject);
 				}
 				// cajanollena makes the half-full warning play once per entry; OnTriggerExit
 				// clears it so the next entry warns again.
@@ -56,7 +56,7 @@ namespace NewJob
 					baase2.cajasllenasmetidasenotra ++;
 		                        baase2.acumulado += baase2.preciocaja * 4;
 					baase.tienecaja --;
-					Object.Destroy(collider.gameObject);
+					Destroy(collider.gameObject);
 				}
 				if(!collider.GetComponent<CajaManzanaBehaviour>().llena && !collider.GetComponent<CajaManzanaBehaviour>().cajanollena)
 				{

@@ -35,7 +35,7 @@ namespace NewJob
 					baase.cajasllenasmetidasenotra ++;
 		                        baase.acumulado += baase.preciocaja * 4;
 					baase2.tienecaja --;
-					Object.Destroy(collider.gameObject);
+					Destroy(collider.gameObject);
 				}
 				if(!collider.GetComponent<CajaManzana2Behaviour>().llena && !collider.GetComponent<CajaManzana2Behaviour>().cajanollena)
 				{
@@ -55,7 +55,7 @@ namespace NewJob
 					baase.cajasllenasmetidas ++;
 		                        baase.acumulado += baase.preciocaja;
 					baase.tienecaja --;
-					Object.Destroy(collider.gameObject);
+					Destroy(collider.gameObject);
 				}
 				// cajanollena limits the half-full warning to once per entry; OnTriggerExit resets
 				// it.

@@ -101,10 +101,8 @@ namespace NewJob
         /// </summary>
         public static void Testing()
         {
-            if (File.Exists(SaveFilePath))
-            {
-                File.Delete(SaveFilePath);
-            }
+            File.Delete(BaseBehaviour.SaveFilePathcase);
+            File.Delete(Base2Behaviour.SaveFilePathcase);
         }
 
         /// <summary>

@@ -84,7 +84,6 @@ namespace TrafficCarExpansion
             var NewCarSpawner = GameObject.Instantiate(carspawner); // spawns the car spawner thing
             NewCarSpawner.transform.SetParent(cars.transform);
             NewCarSpawner.name = "TrafficModCarSpawner";
-            NewCarSpawner.gameObject.SetActive(true);
 
             var CarHolder = new GameObject("TrafficModCars"); // holds mod cars
             ParentObj(CarHolder.transform, cars.transform);
@@ -97,6 +96,7 @@ namespace TrafficCarExpansion
             if (!disable_regen.GetValue()) handler.DontRegenCars = true;
             handler.minCars = min_spawns.GetValue();
             handler.maxCars = max_spawns.GetValue();
+            NewCarSpawner.gameObject.SetActive(true);
 
             var UniqueSpawner = GameObject.Instantiate(uniqueCarSpawner); // spawns the unique car spawner thing
             UniqueSpawner.transform.SetParent(NewCarSpawner.transform);

@@ -1,0 +1,7 @@
+namespace SixGears
+{
+    public partial class SixGears
+    {
+        private Drivetrain drivetrain;
+    }
+}

@@ -1,0 +1,272 @@
+// Stand-in for UnityEngine's physics: colliders with world bounds (axis-aligned), Rigidbody and joints as
+// plain data, and Physics.Raycast, RaycastAll and OverlapSphere against those bounds. Nothing moves by itself.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Collider : Component
+    {
+        private bool isEnabled = true;
+        public bool isTrigger { get; set; }
+        public PhysicMaterial material { get; set; }
+
+        public bool enabled
+        {
+            get { return isEnabled; }
+            set { isEnabled = value; }
+        }
+
+        public Rigidbody attachedRigidbody => gameObject.GetComponentInParent<Rigidbody>();
+
+        /// <summary>The local box that the collider covers, before the transform.</summary>
+        internal virtual Bounds LocalBox => new Bounds(Vector3.zero, Vector3.one);
+
+        public Bounds bounds
+        {
+            get
+            {
+                Bounds local = LocalBox;
+                Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+                Vector3 max = -min;
+                for (int i = 0; i < 8; i++)
+                {
+                    Vector3 corner = local.center + Vector3.Scale(local.extents, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1));
+                    Vector3 w = transform.TransformPoint(corner);
+                    min = Vector3.Min(min, w);
+                    max = Vector3.Max(max, w);
+                }
+                return new Bounds((min + max) / 2, max - min);
+            }
+        }
+
+        public Vector3 ClosestPointOnBounds(Vector3 p) => bounds.ClosestPoint(p);
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+        internal override Bounds LocalBox => new Bounds(center, size);
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        internal override Bounds LocalBox => new Bounds(center, Vector3.one * radius * 2);
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2f;
+        internal override Bounds LocalBox => new Bounds(center, new Vector3(radius * 2, height, radius * 2));
+    }
+
+    public class MeshCollider : Collider
+    {
+        public Mesh sharedMesh { get; set; }
+        public bool convex { get; set; }
+    }
+
+    public class WheelCollider : Collider
+    {
+        public float radius { get; set; } = 0.5f;
+        public float motorTorque { get; set; }
+        public float brakeTorque { get; set; }
+        public float steerAngle { get; set; }
+        public float rpm { get; set; }
+    }
+
+    public class PhysicMaterial : Object
+    {
+    }
+
+    public enum ForceMode
+    {
+        Force,
+        Acceleration,
+        Impulse,
+        VelocityChange
+    }
+
+    public class Rigidbody : Component
+    {
+        public float mass { get; set; } = 1f;
+        public float drag { get; set; }
+        public float angularDrag { get; set; } = 0.05f;
+        public bool useGravity { get; set; } = true;
+        public bool isKinematic { get; set; }
+        public Vector3 velocity { get; set; }
+        public Vector3 angularVelocity { get; set; }
+        public Vector3 centerOfMass { get; set; }
+        public RigidbodyInterpolation interpolation { get; set; }
+        public CollisionDetectionMode collisionDetectionMode { get; set; }
+        public RigidbodyConstraints constraints { get; set; }
+        public bool detectCollisions { get; set; } = true;
+        public Vector3 position => transform.position;
+
+        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
+        public void AddForce(Vector3 force, ForceMode mode) => velocity += mode == ForceMode.VelocityChange || mode == ForceMode.Acceleration ? force * (mode == ForceMode.Acceleration ? Time.deltaTime : 1) : force / mass * (mode == ForceMode.Force ? Time.deltaTime : 1);
+        public void AddRelativeForce(Vector3 force) => AddForce(transform.TransformDirection(force));
+        public void AddTorque(Vector3 torque)
+        {
+        }
+
+        public void MovePosition(Vector3 p) => transform.position = p;
+        public void MoveRotation(Quaternion r) => transform.rotation = r;
+        public void Sleep()
+        {
+        }
+
+        public void WakeUp()
+        {
+        }
+    }
+
+    public enum RigidbodyInterpolation
+    {
+        None,
+        Interpolate,
+        Extrapolate
+    }
+
+    public enum CollisionDetectionMode
+    {
+        Discrete,
+        Continuous,
+        ContinuousDynamic
+    }
+
+    [Flags]
+    public enum RigidbodyConstraints
+    {
+        None = 0,
+        FreezePositionX = 2,
+        FreezePositionY = 4,
+        FreezePositionZ = 8,
+        FreezeRotationX = 16,
+        FreezeRotationY = 32,
+        FreezeRotationZ = 64,
+        FreezePosition = 14,
+        FreezeRotation = 112,
+        FreezeAll = 126
+    }
+
+    public class Joint : Component
+    {
+        public Rigidbody connectedBody { get; set; }
+        public float breakForce { get; set; } = float.PositiveInfinity;
+        public float breakTorque { get; set; } = float.PositiveInfinity;
+        public Vector3 anchor { get; set; }
+        public Vector3 connectedAnchor { get; set; }
+        public bool autoConfigureConnectedAnchor { get; set; } = true;
+        public Vector3 axis { get; set; } = Vector3.right;
+        public bool enableCollision { get; set; }
+    }
+
+    public class FixedJoint : Joint
+    {
+    }
+
+    public class HingeJoint : Joint
+    {
+        public bool useLimits { get; set; }
+        public bool useSpring { get; set; }
+        public bool useMotor { get; set; }
+    }
+
+    public struct SoftJointLimit
+    {
+        public float limit { get; set; }
+        public float bounciness { get; set; }
+        public float contactDistance { get; set; }
+    }
+
+    public struct SoftJointLimitSpring
+    {
+        public float spring { get; set; }
+        public float damper { get; set; }
+    }
+
+    public class CharacterJoint : Joint
+    {
+        public Vector3 swingAxis { get; set; }
+        public SoftJointLimitSpring twistLimitSpring { get; set; }
+        public SoftJointLimit lowTwistLimit { get; set; }
+        public SoftJointLimit highTwistLimit { get; set; }
+        public SoftJointLimitSpring swingLimitSpring { get; set; }
+        public SoftJointLimit swing1Limit { get; set; }
+        public SoftJointLimit swing2Limit { get; set; }
+        public bool enableProjection { get; set; }
+        public float projectionDistance { get; set; } = 0.1f;
+        public float projectionAngle { get; set; } = 180f;
+    }
+
+    public class ConfigurableJoint : Joint
+    {
+    }
+
+    public class SpringJoint : Joint
+    {
+        public float spring { get; set; }
+        public float damper { get; set; }
+    }
+
+    public static class Physics
+    {
+        public const int DefaultRaycastLayers = ~(1 << 2);
+        public const int AllLayers = -1;
+        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
+
+        internal static Collider[] ActiveColliders() =>
+            Engine.AllSceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && c).ToArray();
+
+        public static RaycastHit[] RaycastAll(Ray ray) => RaycastAll(ray.origin, ray.direction, float.PositiveInfinity, DefaultRaycastLayers);
+        public static RaycastHit[] RaycastAll(Ray ray, float distance) => RaycastAll(ray.origin, ray.direction, distance, DefaultRaycastLayers);
+        public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) => RaycastAll(ray.origin, ray.direction, distance, layerMask);
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance) => RaycastAll(origin, direction, distance, DefaultRaycastLayers);
+
+        /// <summary>Every collider whose bounds the ray enters within the distance, nearest first.</summary>
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance, int layerMask)
+        {
+            Vector3 dir = direction.normalized;
+            List<RaycastHit> hits = new List<RaycastHit>();
+            foreach (Collider c in ActiveColliders())
+            {
+                if ((layerMask & (1 << c.gameObject.layer)) == 0)
+                {
+                    continue;
+                }
+                float d = c.bounds.RayDistance(origin, dir);
+                if (d >= 0 && d <= distance)
+                {
+                    hits.Add(new RaycastHit { collider = c, distance = d, point = origin + dir * d, normal = -dir });
+                }
+            }
+            return hits.OrderBy(h => h.distance).ToArray();
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray.origin, ray.direction, out hit, float.PositiveInfinity, DefaultRaycastLayers);
+        public static bool Raycast(Ray ray, out RaycastHit hit, float distance) => Raycast(ray.origin, ray.direction, out hit, distance, DefaultRaycastLayers);
+        public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask) => Raycast(ray.origin, ray.direction, out hit, distance, layerMask);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) => Raycast(origin, direction, out hit, distance, DefaultRaycastLayers);
+        public static bool Raycast(Vector3 origin, Vector3 direction, float distance) => Raycast(origin, direction, out RaycastHit _, distance, DefaultRaycastLayers);
+        public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) => Raycast(origin, direction, out RaycastHit _, distance, layerMask);
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask)
+        {
+            RaycastHit[] hits = RaycastAll(origin, direction, distance, layerMask);
+            hit = hits.FirstOrDefault();
+            return hits.Length > 0;
+        }
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius) => OverlapSphere(position, radius, AllLayers);
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) =>
+            ActiveColliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && (c.bounds.ClosestPoint(position) - position).magnitude <= radius).ToArray();
+    }
+}
