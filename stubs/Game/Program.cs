@@ -175,6 +175,17 @@ namespace Game
                     Find(w[1]).transform.position = (Vector3)Placeholder.Parse(typeof(Vector3), w[2] + "," + w[3] + "," + w[4]);
                     Engine.Log(w[1] + " at " + Find(w[1]).transform.position);
                     break;
+                case "turn":
+                    Need(w, 5, "turn PATH X Y Z");
+                    Find(w[1]).transform.eulerAngles = (Vector3)Placeholder.Parse(typeof(Vector3), w[2] + "," + w[3] + "," + w[4]);
+                    Engine.Log(w[1] + " angles " + Find(w[1]).transform.eulerAngles);
+                    break;
+                case "destroy":
+                    Need(w, 2, "destroy PATH");
+                    UnityEngine.Object.Destroy(Find(w[1]));
+                    Frames(1);
+                    Engine.Log(w[1] + " destroyed");
+                    break;
                 case "active":
                     Need(w, 3, "active PATH true|false");
                     Find(w[1]).SetActive(bool.Parse(w[2]));
@@ -349,7 +360,7 @@ namespace Game
                 {
                     continue;
                 }
-                Engine.Log("  + " + c.GetType().Name + Fields(c));
+                Engine.Log("  + " + c.GetType().Name + (c is PlayMakerFSM named ? " " + named.FsmName : "") + Fields(c));
                 if (c is PlayMakerFSM fsm)
                 {
                     foreach (NamedVariable v in fsm.FsmVariables.GetAllNamedVariables())
@@ -375,11 +386,17 @@ namespace Game
             {
                 sb.Append(" (disabled)");
             }
-            foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            IEnumerable<(string, object)> members = c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public).Select(f => (f.Name, f.GetValue(c)));
+            if (c.GetType().Assembly == typeof(Engine).Assembly)
             {
-                object v = f.GetValue(c);
+                members = members.Concat(c.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public)
+                    .Where(p => p.CanWrite && p.GetIndexParameters().Length == 0 && p.DeclaringType.IsSubclassOf(typeof(Component)) && p.DeclaringType != typeof(Behaviour) && p.DeclaringType != typeof(MonoBehaviour) && p.DeclaringType != typeof(PlayMakerFSM))
+                    .Select(p => (p.Name, p.GetValue(c))));
+            }
+            foreach ((string name, object v) in members)
+            {
                 string text = v is System.Collections.IEnumerable e && !(v is string) ? "[" + string.Join(", ", e.Cast<object>().Select(Text)) + "]" : Text(v);
-                sb.Append(" " + f.Name + "=" + text);
+                sb.Append(" " + name + "=" + text);
             }
             return sb.ToString();
         }

@@ -28,7 +28,8 @@ namespace UnityEngine.UI
 {
     public class Graphic : Behaviour
     {
-        public Color color { get; set; } = Color.white;
+        /// <summary>A field rather than a property, so the runner's show prints it (the minimap's background alpha).</summary>
+        public Color color = Color.white;
         public Material material { get; set; }
         public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform => transform as RectTransform;

@@ -18,6 +18,10 @@ namespace UnityEngine
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         private static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         internal static bool buildingAssets;
+        /// <summary>Bumped by every change of the scene's objects, parents, activity or components; caches key on it.</summary>
+        internal static int version;
+        private static int sceneVersion = -1;
+        private static GameObject[] scene = new GameObject[0];
 
         /// <summary>Where the engine and the loader print; the runner may point it elsewhere.</summary>
         public static TextWriter Output = Console.Out;
@@ -43,15 +47,30 @@ namespace UnityEngine
 
         internal static void AddRoot(GameObject g)
         {
+            version++;
             if (!roots.Contains(g))
             {
                 roots.Add(g);
             }
         }
 
-        internal static void RemoveRoot(GameObject g) => roots.Remove(g);
+        internal static void RemoveRoot(GameObject g)
+        {
+            version++;
+            roots.Remove(g);
+        }
+
         public static IEnumerable<GameObject> Roots() => roots.Where(g => !g.destroyed).ToArray();
-        public static IEnumerable<GameObject> AllSceneObjects() => Roots().SelectMany(Tree).ToArray();
+
+        public static GameObject[] AllSceneObjects()
+        {
+            if (sceneVersion != version)
+            {
+                scene = Roots().SelectMany(Tree).ToArray();
+                sceneVersion = version;
+            }
+            return scene;
+        }
 
         public static IEnumerable<GameObject> Tree(GameObject g)
         {
@@ -71,6 +90,7 @@ namespace UnityEngine
             List<GameObject> tree = Tree(top).ToList();
             Dictionary<GameObject, bool> before = tree.ToDictionary(g => g, g => g.activeInHierarchy);
             change();
+            version++;
             foreach (GameObject g in tree)
             {
                 if (before[g] != g.activeInHierarchy)
@@ -93,6 +113,7 @@ namespace UnityEngine
             {
                 return;
             }
+            version++;
             if (o is GameObject g)
             {
                 foreach (GameObject d in Tree(g).Reverse().ToList())
@@ -286,17 +307,18 @@ namespace UnityEngine
         private static void Triggers()
         {
             Collider[] all = Physics.ActiveColliders();
+            Dictionary<Collider, Bounds> bounds = Physics.FrameBounds();
+            Dictionary<Collider, Rigidbody> bodies = all.ToDictionary(c => c, c => c.attachedRigidbody);
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             foreach (Collider t in all.Where(c => c.isTrigger))
             {
-                Bounds tb = t.bounds;
                 foreach (Collider o in all)
                 {
-                    if (o == t || (o.isTrigger && now.Contains((o, t))) || o.transform.root == t.transform.root && o.gameObject == t.gameObject)
+                    if (o == t || (o.isTrigger && now.Contains((o, t))) || o.gameObject == t.gameObject || bodies[t] != null && bodies[o] == bodies[t])
                     {
                         continue;
                     }
-                    if (tb.Intersects(o.bounds))
+                    if (bounds[t].Intersects(bounds[o]))
                     {
                         now.Add((t, o));
                     }

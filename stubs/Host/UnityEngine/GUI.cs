@@ -79,6 +79,9 @@ namespace UnityEngine
         private static List<string> drawing = new List<string>();
         private static readonly List<string> clicks = new List<string>();
         private static string indent = "";
+        private static bool modalShown;
+        private static bool modalDrawn;
+        private static bool inModal;
 
         public static GUISkin skin { get; set; } = new GUISkin();
         public static Color backgroundColor { get; set; } = Color.white;
@@ -96,6 +99,8 @@ namespace UnityEngine
         {
             drawing = new List<string>();
             indent = "";
+            modalShown = modalDrawn;
+            modalDrawn = false;
         }
 
         /// <summary>Clicks not taken this frame are dropped and reported.</summary>
@@ -130,7 +135,16 @@ namespace UnityEngine
             return rect;
         }
 
-        public static Rect ModalWindow(int id, Rect rect, WindowFunction func, string title) => Window(id, rect, func, title);
+        /// <summary>While a modal window shows, buttons outside it take no clicks.</summary>
+        public static Rect ModalWindow(int id, Rect rect, WindowFunction func, string title)
+        {
+            modalDrawn = true;
+            inModal = true;
+            Window(id, rect, func, title);
+            inModal = false;
+            return rect;
+        }
+
         public static void Label(Rect rect, string text) => Record("label", text);
         public static void Label(Rect rect, string text, GUIStyle style) => Record("label", text);
         public static void Box(Rect rect, string text) => Record("box", text);
@@ -146,7 +160,7 @@ namespace UnityEngine
             Record("button", text);
             string plain = Plain(text);
             int i = clicks.IndexOf(plain);
-            if (i < 0 || !enabled)
+            if (i < 0 || !enabled || modalShown && !inModal)
             {
                 return false;
             }

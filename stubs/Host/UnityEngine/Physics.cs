@@ -15,7 +15,11 @@ namespace UnityEngine
         public bool enabled
         {
             get { return isEnabled; }
-            set { isEnabled = value; }
+            set
+            {
+                isEnabled = value;
+                Engine.version++;
+            }
         }
 
         public Rigidbody attachedRigidbody => gameObject.GetComponentInParent<Rigidbody>();
@@ -222,8 +226,35 @@ namespace UnityEngine
         public const int AllLayers = -1;
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
 
-        internal static Collider[] ActiveColliders() =>
-            Engine.AllSceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && c).ToArray();
+        private static int cachedFrame = -1;
+        private static int cachedVersion = -1;
+        private static Collider[] colliders;
+        private static Dictionary<Collider, Bounds> bounds;
+
+        /// <summary>The enabled colliders of active objects and their bounds, taken once a frame (and again when the
+        /// scene changes): like the physics engine, queries see where objects stood at the frame's physics step.</summary>
+        private static void Cache()
+        {
+            if (cachedFrame != Engine.FrameCount || cachedVersion != Engine.version)
+            {
+                colliders = Engine.AllSceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && c).ToArray();
+                bounds = colliders.ToDictionary(c => c, c => c.bounds);
+                cachedFrame = Engine.FrameCount;
+                cachedVersion = Engine.version;
+            }
+        }
+
+        internal static Collider[] ActiveColliders()
+        {
+            Cache();
+            return colliders;
+        }
+
+        internal static Dictionary<Collider, Bounds> FrameBounds()
+        {
+            Cache();
+            return bounds;
+        }
 
         public static RaycastHit[] RaycastAll(Ray ray) => RaycastAll(ray.origin, ray.direction, float.PositiveInfinity, DefaultRaycastLayers);
         public static RaycastHit[] RaycastAll(Ray ray, float distance) => RaycastAll(ray.origin, ray.direction, distance, DefaultRaycastLayers);
@@ -235,13 +266,14 @@ namespace UnityEngine
         {
             Vector3 dir = direction.normalized;
             List<RaycastHit> hits = new List<RaycastHit>();
+            Dictionary<Collider, Bounds> all = FrameBounds();
             foreach (Collider c in ActiveColliders())
             {
                 if ((layerMask & (1 << c.gameObject.layer)) == 0)
                 {
                     continue;
                 }
-                float d = c.bounds.RayDistance(origin, dir);
+                float d = all[c].RayDistance(origin, dir);
                 if (d >= 0 && d <= distance)
                 {
                     hits.Add(new RaycastHit { collider = c, distance = d, point = origin + dir * d, normal = -dir });
@@ -267,6 +299,6 @@ namespace UnityEngine
         public static Collider[] OverlapSphere(Vector3 position, float radius) => OverlapSphere(position, radius, AllLayers);
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) =>
-            ActiveColliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && (c.bounds.ClosestPoint(position) - position).magnitude <= radius).ToArray();
+            ActiveColliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && (FrameBounds()[c].ClosestPoint(position) - position).magnitude <= radius).ToArray();
     }
 }
