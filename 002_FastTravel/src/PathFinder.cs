@@ -35,10 +35,14 @@ namespace FastTravel
 
             playerNode = new Node("player_point", "Player Point", Vector2.zero, Vector3.zero, false);
             closestNode = new Node("closest_point", "Closest Point", Vector2.zero, Vector3.zero, false); 
-            // Dictionary.Add throws on an existing key, so a second PathFinder over the same
-            // dictionary fails here.
-            this.nodes.Add("player_point", playerNode);
-            this.nodes.Add("closest_point", closestNode);
+            // A later load builds a new PathFinder over the same dictionary, so the earlier
+            // synthetic nodes are unlinked and replaced.
+            if (this.nodes.ContainsKey("closest_point"))
+            {
+                this.nodes["closest_point"].ClearNeighbors();
+            }
+            this.nodes["player_point"] = playerNode;
+            this.nodes["closest_point"] = closestNode;
         }
 
         /// <summary>
