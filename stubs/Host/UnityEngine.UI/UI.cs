@@ -28,8 +28,7 @@ namespace UnityEngine.UI
 {
     public class Graphic : Behaviour
     {
-        /// <summary>A field rather than a property, so the runner's show prints it (the minimap's background alpha).</summary>
-        public Color color = Color.white;
+        public Color color { get; set; } = Color.white;
         public Material material { get; set; }
         public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform => transform as RectTransform;

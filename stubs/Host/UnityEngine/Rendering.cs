@@ -164,8 +164,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public bool orthographic { get; set; }
-        /// <summary>A field rather than a property, so the runner's show prints it (the minimap's zoom).</summary>
-        public float orthographicSize = 5f;
+        public float orthographicSize { get; set; } = 5f;
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
@@ -245,8 +244,7 @@ namespace UnityEngine
 
     public class TextMesh : Component
     {
-        /// <summary>A field rather than a property, so the runner's show prints it (subtitles).</summary>
-        public string text = "";
+        public string text { get; set; } = "";
         public int fontSize { get; set; }
         public float characterSize { get; set; } = 1f;
         public Color color { get; set; } = Color.white;
