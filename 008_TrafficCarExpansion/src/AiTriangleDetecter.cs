@@ -15,7 +15,8 @@ namespace TrafficCarExpansion
         void OnTriggerEnter(Collider other)
         {
             // Unity sends triggers to disabled behaviours too, so the detector checks itself.
-            if (enabled && c == null && other.name.ToLower().Contains("triangle"))
+            // Another car's detector trigger is named like a triangle too, and is left out.
+            if (enabled && c == null && other.name.ToLower().Contains("triangle") && other.GetComponent<AiTriangleDetecter>() == null)
                 c = StartCoroutine(AvoidTriangle());
         }
 

@@ -41,9 +41,9 @@ namespace TrafficCarExpansion
 
             if (spawner.spawned)
             {
-                // From hour 6 this despawns every unique car the manager tracks, not just this
-                // spawner's.
-                if (manager.time.Value >= 6) manager.DespawnUniqueCars();
+                // From hour 6 until 22 this despawns every unique car the manager tracks, not just
+                // this spawner's.
+                if (manager.time.Value >= 6 && manager.time.Value < 22) manager.DespawnUniqueCars();
             }
         }
 

@@ -395,7 +395,7 @@ namespace Game
             }
             foreach ((string name, object v) in members)
             {
-                string text = v is System.Collections.IEnumerable e && !(v is string) ? "[" + string.Join(", ", e.Cast<object>().Select(Text)) + "]" : Text(v);
+                string text = v is System.Collections.IEnumerable e && !(v is string) && !(v is UnityEngine.Object) ? "[" + string.Join(", ", e.Cast<object>().Select(Text)) + "]" : Text(v);
                 sb.Append(" " + name + "=" + text);
             }
             return sb.ToString();

@@ -10,6 +10,8 @@ namespace UnityEngine
     public class Renderer : Component
     {
         private Material[] mats = { new Material((Shader)null) };
+        [NonSerialized]
+        private bool instanced;
         public bool enabled { get; set; } = true;
         public bool receiveShadows { get; set; } = true;
         public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
@@ -17,7 +19,15 @@ namespace UnityEngine
         /// <summary>Reading material gives this renderer its own copy, as in Unity.</summary>
         public Material material
         {
-            get { return mats[0]; }
+            get
+            {
+                if (!instanced)
+                {
+                    mats[0] = new Material(mats[0]);
+                    instanced = true;
+                }
+                return mats[0];
+            }
             set { mats[0] = value; }
         }
 
