@@ -40,15 +40,18 @@ namespace Tests
         }
 
         [Fact]
-        public void SmallMapFollowsZoomsSwapsPlanesTogglesAndDrags()
+        public void SmallMapFollowsAndTurnsZoomsSwapsPlanesTogglesAndDrags()
         {
-            string output = Runner.Run("newgame\nframes 2\nmove PLAYER 100 0 -50\nframes 1\nshow " + Cam + "\n"
+            string output = Runner.Run("newgame\nframes 2\nmove PLAYER 100 0 -50\nturn PLAYER 0 90 0\nframes 1\nshow " + Cam + "\n"
                 + Speed + "100\nframes 10\nshow " + Cam + "\n" + Speed + "0\nframes 10\nshow " + Cam + "\n"
                 + "set MAP/SUN/Pivot/SUN Color.Night true\nframes 1\nshow MinimapMod\n"
                 + "press LeftControl Keypad9\nshow " + Mod + "MinimapCanvas(Clone)\n"
-                + "press LeftControl Keypad9\ndrag " + Mask + " 30 -20\nshow " + Mask + "\n");
+                + "press LeftControl Keypad9\ndrag " + Mask + " 30 -20\nshow " + Mask + "\nshow " + Mask + "/MinimapRenderMask/Compass/CompassArrow\n"
+                + "setting Minimap lockMinimapChkBox true\nframes 1\nshow " + Cam + "\n");
             string[] cams = output.Split("> show " + Cam + "\n").Skip(1).ToArray();
-            Assert.StartsWith(Cam + " pos (100.0, 100.0, -50.0) angles (90.0, 0.0, 0.0)", cams[0]);
+            Assert.StartsWith(Cam + " pos (100.0, 100.0, -50.0) angles (90.0, 90.0, 0.0)", cams[0]);
+            Assert.StartsWith(Cam + " pos (100.0, 100.0, -50.0) angles (90.0, 0.0, 0.0)", cams[3]);
+            Assert.Contains("angles (0.0, 0.0, 90.0)", Runner.After(output, "show " + Mask + "/MinimapRenderMask/Compass/CompassArrow"));
             Assert.True(Size(cams[1]) > Size(cams[0]) && Size(cams[2]) < Size(cams[1]));
             string mod = Runner.After(output, "show MinimapMod");
             Assert.Contains("MinimapPlane(Clone) (inactive)", mod);
