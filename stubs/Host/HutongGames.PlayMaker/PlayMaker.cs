@@ -13,10 +13,6 @@ namespace HutongGames.PlayMaker
     [Serializable]
     public abstract class NamedVariable
     {
-        protected NamedVariable()
-        {
-        }
-
         protected NamedVariable(string name)
         {
             Name = name;
@@ -31,10 +27,6 @@ namespace HutongGames.PlayMaker
     [Serializable]
     public class FsmFloat : NamedVariable
     {
-        public FsmFloat()
-        {
-        }
-
         public FsmFloat(string name) : base(name)
         {
         }
@@ -48,10 +40,6 @@ namespace HutongGames.PlayMaker
     [Serializable]
     public class FsmInt : NamedVariable
     {
-        public FsmInt()
-        {
-        }
-
         public FsmInt(string name) : base(name)
         {
         }
@@ -64,10 +52,6 @@ namespace HutongGames.PlayMaker
     [Serializable]
     public class FsmBool : NamedVariable
     {
-        public FsmBool()
-        {
-        }
-
         public FsmBool(string name) : base(name)
         {
         }
@@ -81,10 +65,6 @@ namespace HutongGames.PlayMaker
     [Serializable]
     public class FsmString : NamedVariable
     {
-        public FsmString()
-        {
-        }
-
         public FsmString(string name) : base(name)
         {
         }
@@ -97,10 +77,6 @@ namespace HutongGames.PlayMaker
     [Serializable]
     public class FsmVector3 : NamedVariable
     {
-        public FsmVector3()
-        {
-        }
-
         public FsmVector3(string name) : base(name)
         {
         }
@@ -113,10 +89,6 @@ namespace HutongGames.PlayMaker
     [Serializable]
     public class FsmGameObject : NamedVariable
     {
-        public FsmGameObject()
-        {
-        }
-
         public FsmGameObject(string name) : base(name)
         {
         }
@@ -136,9 +108,6 @@ namespace HutongGames.PlayMaker
         public static FsmVariables GlobalVariables { get; } = new FsmVariables();
 
         public FsmFloat[] FloatVariables => Variables.OfType<FsmFloat>().ToArray();
-        public FsmBool[] BoolVariables => Variables.OfType<FsmBool>().ToArray();
-        public FsmInt[] IntVariables => Variables.OfType<FsmInt>().ToArray();
-        public FsmString[] StringVariables => Variables.OfType<FsmString>().ToArray();
         public NamedVariable[] GetAllNamedVariables() => Variables.ToArray();
         public NamedVariable GetVariable(string name) => Variables.FirstOrDefault(v => v.Name == name);
 
@@ -151,11 +120,7 @@ namespace HutongGames.PlayMaker
         public FsmGameObject FindFsmGameObject(string name) => Find<FsmGameObject>(name);
 
         /// <summary>As FindFsm*, but a missing variable gives a new unattached one rather than null.</summary>
-        public FsmFloat GetFsmFloat(string name) => Find<FsmFloat>(name) ?? new FsmFloat(name);
         public FsmBool GetFsmBool(string name) => Find<FsmBool>(name) ?? new FsmBool(name);
-        public FsmInt GetFsmInt(string name) => Find<FsmInt>(name) ?? new FsmInt(name);
-        public FsmString GetFsmString(string name) => Find<FsmString>(name) ?? new FsmString(name);
-        public FsmGameObject GetFsmGameObject(string name) => Find<FsmGameObject>(name) ?? new FsmGameObject(name);
 
         /// <summary>Makes a variable of a type name used in the world format: float, int, bool, string, vector3, gameobject.</summary>
         public static NamedVariable Create(string type, string name)
@@ -183,16 +148,11 @@ namespace HutongGames.PlayMaker
     public class FsmStateAction
     {
         public bool Enabled { get; set; } = true;
-        public string Name { get; set; } = "Action";
     }
 
     [Serializable]
     public class FsmState
     {
-        public FsmState()
-        {
-        }
-
         public FsmState(Fsm fsm)
         {
             Fsm = fsm;
@@ -215,7 +175,6 @@ namespace HutongGames.PlayMaker
         public string LastEvent { get; set; }
         public GameObject GameObject => Owner?.gameObject;
         public string OwnerName => Owner?.gameObject.name ?? "";
-        public string ActiveStateName => ActiveState?.Name ?? "";
 
         /// <summary>Every FSM whose component is enabled on an active object.</summary>
         public static List<Fsm> FsmList => PlayMakerFSM.FsmList.Select(f => f.Fsm).ToList();
@@ -226,7 +185,6 @@ namespace HutongGames.PlayMaker
     public class PlayMakerArrayListProxy : MonoBehaviour
     {
         public ArrayList _arrayList = new ArrayList();
-        public ArrayList arrayList => _arrayList;
     }
 }
 
@@ -248,8 +206,6 @@ public class PlayMakerFSM : MonoBehaviour
     }
 
     public HutongGames.PlayMaker.FsmVariables FsmVariables => Fsm.Variables;
-    public HutongGames.PlayMaker.FsmState[] FsmStates => Fsm.States;
-    public string ActiveStateName => Fsm.ActiveStateName;
 
     /// <summary>A copy, safe to walk while the scene changes (a mod reads it from a worker thread).</summary>
     public static List<PlayMakerFSM> FsmList
@@ -268,11 +224,6 @@ public class PlayMakerFSM : MonoBehaviour
     {
         Fsm.LastEvent = eventName;
         UnityEngine.Engine.Log("[fsm] " + transform.Path + " (" + FsmName + ") got " + eventName);
-    }
-
-    public void SetState(string stateName)
-    {
-        Fsm.ActiveState = Fsm.GetState(stateName);
     }
 
     private void OnEnable()

@@ -15,9 +15,7 @@ namespace MSCLoader
         OnSave,
         OnGUI,
         Update,
-        FixedUpdate,
-        ModSettings,
-        ModSettingsLoaded
+        ModSettings
     }
 
     public abstract class Mod

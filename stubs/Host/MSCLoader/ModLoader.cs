@@ -15,7 +15,6 @@ namespace MSCLoader
     public enum CurrentScene
     {
         MainMenu,
-        NewGameIntro,
         Game
     }
 
@@ -100,7 +99,6 @@ namespace MSCLoader
     public static class ModConsole
     {
         public static void Print(string text) => UnityEngine.Engine.Log("[console] " + text);
-        public static void Print(object obj) => Print(obj?.ToString());
         public static void Error(string text) => UnityEngine.Engine.Log("[error] " + text);
         public static void Warning(string text) => UnityEngine.Engine.Log("[console] " + text);
         public static void LogWarning(string text) => Warning(text);
@@ -179,8 +177,6 @@ namespace MSCLoader
 
         public static void ShowCustomMessage(string message, string title, MsgBoxBtn[] buttons) =>
             UnityEngine.Engine.Log("[message] " + title + ": " + message + " [" + string.Join("] [", buttons.Select(b => b.Text)) + "]");
-
-        public static void ShowMessage(string message, string title) => UnityEngine.Engine.Log("[message] " + title + ": " + message + " [OK]");
     }
 
     public static class PlayMakerExtensions

@@ -128,8 +128,6 @@ namespace MSCLoader
         }
 
         public bool GetValue() => (bool)setting.Value;
-        public void SetValue(bool value) => setting.Value = value;
-        public bool Value => GetValue();
     }
 
     public class SettingsSliderInt
@@ -142,8 +140,6 @@ namespace MSCLoader
         }
 
         public int GetValue() => (int)setting.Value;
-        public void SetValue(int value) => setting.Value = value;
-        public int Value => GetValue();
     }
 
     /// <summary>Down in the frame its key goes down while its modifier is held.</summary>
@@ -155,10 +151,6 @@ namespace MSCLoader
             Name = name;
             Key = key;
             Modifier = modifier;
-        }
-
-        public Keybind(string id, string name, KeyCode key) : this(id, name, key, KeyCode.None)
-        {
         }
 
         public string ID { get; }
@@ -176,6 +168,5 @@ namespace MSCLoader
 
         public bool IsDown() => (Modifier == KeyCode.None || Input.GetKey(Modifier)) && Input.GetKeyDown(Key);
         public bool GetKeybindDown() => IsDown();
-        public bool IsPressed() => (Modifier == KeyCode.None || Input.GetKey(Modifier)) && Input.GetKey(Key);
     }
 }

@@ -6,19 +6,11 @@ namespace UnityEngine.EventSystems
     {
     }
 
-    public enum InputButton
-    {
-        Left,
-        Right,
-        Middle
-    }
-
     public class PointerEventData : BaseEventData
     {
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
-        public InputButton button { get; set; }
     }
 
     public interface IEventSystemHandler
@@ -38,10 +30,5 @@ namespace UnityEngine.EventSystems
     public interface IEndDragHandler : IEventSystemHandler
     {
         void OnEndDrag(PointerEventData eventData);
-    }
-
-    public interface IPointerClickHandler : IEventSystemHandler
-    {
-        void OnPointerClick(PointerEventData eventData);
     }
 }

@@ -24,8 +24,6 @@ namespace UnityEngine
             return b;
         }
 
-        public static AssetBundle LoadFromMemory(byte[] binary) => CreateFromMemoryImmediate(binary);
-
         internal static IEnumerable<GameObject> LoadedAssetObjects() => loaded.SelectMany(b => b.assets.Values.OfType<GameObject>().SelectMany(Engine.Tree));
 
         /// <summary>By name, with or without its extension (".prefab").</summary>
@@ -43,8 +41,6 @@ namespace UnityEngine
         }
 
         public T LoadAsset<T>(string name) where T : Object => LoadAsset(name) as T;
-        public Object LoadAsset(string name, Type type) => type.IsInstanceOfType(LoadAsset(name)) ? LoadAsset(name) : null;
-        public string[] GetAllAssetNames() => assets.Keys.ToArray();
 
         public void Unload(bool unloadAllLoadedObjects)
         {

@@ -17,7 +17,6 @@ namespace UnityEngine
         private static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         private static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
-        internal static bool buildingAssets;
         /// <summary>Bumped by every change of the scene's objects, parents, activity or components; caches key on it.</summary>
         internal static int version;
         private static int sceneVersion = -1;
@@ -176,8 +175,6 @@ namespace UnityEngine
             return m;
         }
 
-        internal static bool Has(Behaviour b, string name) => Method(b.GetType(), name) != null;
-
         /// <summary>Calls a message method if the behaviour has one; an exception is printed and the frame goes on.</summary>
         public static object Call(Behaviour b, string name, object arg)
         {
@@ -203,21 +200,6 @@ namespace UnityEngine
                 Report(e);
                 return null;
             }
-        }
-
-        internal static IEnumerator Delayed(MonoBehaviour b, string method, float time, float rate)
-        {
-            b.coroutines.Last().method = "Invoke";
-            yield return new WaitForSeconds(time);
-            do
-            {
-                Call(b, method, null);
-                if (rate >= 0)
-                {
-                    yield return new WaitForSeconds(rate);
-                }
-            }
-            while (rate >= 0);
         }
 
         private static bool Running(Behaviour b) => !b.destroyed && b.enabled && b.gameObject.activeInHierarchy;
@@ -386,11 +368,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => 0.02f;
-        public static float fixedDeltaTime => 0.02f;
         public static float time { get; internal set; }
-        public static float timeScale { get; set; } = 1f;
-        public static float realtimeSinceStartup => time;
-        public static int frameCount => Engine.FrameCount;
     }
 
     public static class Screen
@@ -403,27 +381,11 @@ namespace UnityEngine
     {
         public static int loadedLevel { get; set; }
         public static string loadedLevelName { get; set; } = "";
-        public static string persistentDataPath { get; set; } = ".";
-        public static string dataPath { get; set; } = ".";
-        public static bool isPlaying => true;
-        public static string unityVersion => "5.0.0f4";
     }
 
     public static class Debug
     {
-        public static void Log(object message) => Engine.Log("[log] " + message);
-        public static void LogWarning(object message) => Engine.Log("[warning] " + message);
-        public static void LogError(object message) => Engine.Log("[error] " + message);
-        public static void LogException(Exception e) => Engine.Report(e);
         public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color)
         {
         }
     }
@@ -485,15 +447,8 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => false;
-        public static bool GetKey(string key) => Enum.TryParse(key, true, out KeyCode k) && GetKey(k);
-        public static bool GetKeyDown(string key) => Enum.TryParse(key, true, out KeyCode k) && GetKeyDown(k);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => false;
-        public static bool GetButtonDown(string button) => button == "Fire1" && GetMouseButtonDown(0) || button == "Use" && GetKeyDown(KeyCode.F);
-        public static bool anyKeyDown => down.Count > 0;
-        public static Vector2 mouseScrollDelta => new Vector2(0, scroll);
         public static float GetAxis(string axis) => axis == "Mouse ScrollWheel" ? scroll : 0;
     }
 

@@ -11,13 +11,9 @@ namespace UnityEngine
     {
         UpperLeft,
         UpperCenter,
-        UpperRight,
         MiddleLeft,
         MiddleCenter,
-        MiddleRight,
-        LowerLeft,
-        LowerCenter,
-        LowerRight
+        MiddleRight
     }
 
     public class GUIStyleState
@@ -85,7 +81,6 @@ namespace UnityEngine
 
         public static GUISkin skin { get; set; } = new GUISkin();
         public static Color backgroundColor { get; set; } = Color.white;
-        public static Color color { get; set; } = Color.white;
         public static bool enabled { get; set; } = true;
 
         /// <summary>What the last frame drew, a line an item, window contents indented.</summary>
@@ -93,7 +88,6 @@ namespace UnityEngine
 
         /// <summary>The next frame's GUI.Button with this text returns true; false if none was drawn.</summary>
         public static void Click(string text) => clicks.Add(text);
-        public static bool ClickPending(string text) => clicks.Contains(text);
 
         internal static void BeginFrame()
         {
@@ -147,11 +141,7 @@ namespace UnityEngine
 
         public static void Label(Rect rect, string text) => Record("label", text);
         public static void Label(Rect rect, string text, GUIStyle style) => Record("label", text);
-        public static void Box(Rect rect, string text) => Record("box", text);
         public static void DrawTexture(Rect rect, Texture texture) => Record("texture", (texture?.name ?? "(none)") + " " + rect.width + "x" + rect.height);
-        public static void DragWindow()
-        {
-        }
 
         public static bool Button(Rect rect, string text) => Button(rect, text, null);
 

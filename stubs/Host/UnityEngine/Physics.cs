@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's physics: colliders with world bounds (axis-aligned), Rigidbody and joints as
 // plain data, and Physics.Raycast, RaycastAll and OverlapSphere against those bounds. Nothing moves by itself.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -10,7 +9,6 @@ namespace UnityEngine
     {
         private bool isEnabled = true;
         public bool isTrigger { get; set; }
-        public PhysicMaterial material { get; set; }
 
         public bool enabled
         {
@@ -44,8 +42,6 @@ namespace UnityEngine
                 return new Bounds((min + max) / 2, max - min);
             }
         }
-
-        public Vector3 ClosestPointOnBounds(Vector3 p) => bounds.ClosestPoint(p);
     }
 
     public class BoxCollider : Collider
@@ -73,91 +69,12 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
-    }
-
-    public class WheelCollider : Collider
-    {
-        public float radius { get; set; } = 0.5f;
-        public float motorTorque { get; set; }
-        public float brakeTorque { get; set; }
-        public float steerAngle { get; set; }
-        public float rpm { get; set; }
-    }
-
-    public class PhysicMaterial : Object
-    {
-    }
-
-    public enum ForceMode
-    {
-        Force,
-        Acceleration,
-        Impulse,
-        VelocityChange
     }
 
     public class Rigidbody : Component
     {
-        public float mass { get; set; } = 1f;
-        public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
-        public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
-        public Vector3 centerOfMass { get; set; }
-        public RigidbodyInterpolation interpolation { get; set; }
-        public CollisionDetectionMode collisionDetectionMode { get; set; }
-        public RigidbodyConstraints constraints { get; set; }
-        public bool detectCollisions { get; set; } = true;
-        public Vector3 position => transform.position;
-
-        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-        public void AddForce(Vector3 force, ForceMode mode) => velocity += mode == ForceMode.VelocityChange || mode == ForceMode.Acceleration ? force * (mode == ForceMode.Acceleration ? Time.deltaTime : 1) : force / mass * (mode == ForceMode.Force ? Time.deltaTime : 1);
-        public void AddRelativeForce(Vector3 force) => AddForce(transform.TransformDirection(force));
-        public void AddTorque(Vector3 torque)
-        {
-        }
-
-        public void MovePosition(Vector3 p) => transform.position = p;
-        public void MoveRotation(Quaternion r) => transform.rotation = r;
-        public void Sleep()
-        {
-        }
-
-        public void WakeUp()
-        {
-        }
-    }
-
-    public enum RigidbodyInterpolation
-    {
-        None,
-        Interpolate,
-        Extrapolate
-    }
-
-    public enum CollisionDetectionMode
-    {
-        Discrete,
-        Continuous,
-        ContinuousDynamic
-    }
-
-    [Flags]
-    public enum RigidbodyConstraints
-    {
-        None = 0,
-        FreezePositionX = 2,
-        FreezePositionY = 4,
-        FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126
     }
 
     public class Joint : Component
@@ -169,18 +86,6 @@ namespace UnityEngine
         public Vector3 connectedAnchor { get; set; }
         public bool autoConfigureConnectedAnchor { get; set; } = true;
         public Vector3 axis { get; set; } = Vector3.right;
-        public bool enableCollision { get; set; }
-    }
-
-    public class FixedJoint : Joint
-    {
-    }
-
-    public class HingeJoint : Joint
-    {
-        public bool useLimits { get; set; }
-        public bool useSpring { get; set; }
-        public bool useMotor { get; set; }
     }
 
     public struct SoftJointLimit
@@ -210,21 +115,10 @@ namespace UnityEngine
         public float projectionAngle { get; set; } = 180f;
     }
 
-    public class ConfigurableJoint : Joint
-    {
-    }
-
-    public class SpringJoint : Joint
-    {
-        public float spring { get; set; }
-        public float damper { get; set; }
-    }
-
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
         public const int AllLayers = -1;
-        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
 
         private static int cachedFrame = -1;
         private static int cachedVersion = -1;
@@ -256,10 +150,7 @@ namespace UnityEngine
             return bounds;
         }
 
-        public static RaycastHit[] RaycastAll(Ray ray) => RaycastAll(ray.origin, ray.direction, float.PositiveInfinity, DefaultRaycastLayers);
         public static RaycastHit[] RaycastAll(Ray ray, float distance) => RaycastAll(ray.origin, ray.direction, distance, DefaultRaycastLayers);
-        public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) => RaycastAll(ray.origin, ray.direction, distance, layerMask);
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance) => RaycastAll(origin, direction, distance, DefaultRaycastLayers);
 
         /// <summary>Every collider whose bounds the ray enters within the distance, nearest first.</summary>
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance, int layerMask)
@@ -281,13 +172,6 @@ namespace UnityEngine
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }
-
-        public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray.origin, ray.direction, out hit, float.PositiveInfinity, DefaultRaycastLayers);
-        public static bool Raycast(Ray ray, out RaycastHit hit, float distance) => Raycast(ray.origin, ray.direction, out hit, distance, DefaultRaycastLayers);
-        public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask) => Raycast(ray.origin, ray.direction, out hit, distance, layerMask);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) => Raycast(origin, direction, out hit, distance, DefaultRaycastLayers);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance) => Raycast(origin, direction, out RaycastHit _, distance, DefaultRaycastLayers);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) => Raycast(origin, direction, out RaycastHit _, distance, layerMask);
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask)
         {

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's rendering, audio and animation components: Renderer, MeshFilter, Mesh, Material,
-// Texture2D, Camera, Light, TextMesh, AudioSource, AudioClip, Animation, EllipsoidParticleEmitter and Resources.
-// They hold their values and state (playing, shown text) and draw nothing.
+// Texture2D, Camera, TextMesh, AudioSource, AudioClip, Animation, EllipsoidParticleEmitter and Resources.
+// They hold their values (the shown text, the clip last played) and draw nothing; playing a clip prints it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,9 +12,6 @@ namespace UnityEngine
         private Material[] mats = { new Material((Shader)null) };
         [NonSerialized]
         private bool instanced;
-        public bool enabled { get; set; } = true;
-        public bool receiveShadows { get; set; } = true;
-        public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
 
         /// <summary>Reading material gives this renderer its own copy, as in Unity.</summary>
         public Material material
@@ -42,12 +39,6 @@ namespace UnityEngine
             get { return mats; }
             set { mats = value; }
         }
-
-        public Material[] sharedMaterials
-        {
-            get { return mats; }
-            set { mats = value; }
-        }
     }
 
     public class MeshRenderer : Renderer
@@ -56,41 +47,19 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        public Mesh sharedMesh { get; set; }
-    }
-
-    public class LineRenderer : Renderer
-    {
     }
 
     public class MeshFilter : Component
     {
         public Mesh mesh { get; set; }
-        public Mesh sharedMesh
-        {
-            get { return mesh; }
-            set { mesh = value; }
-        }
     }
 
     public class Mesh : Object
     {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public int[] triangles { get; set; } = new int[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
-        public Bounds bounds { get; set; } = new Bounds(Vector3.zero, Vector3.one);
-        public void RecalculateNormals()
-        {
-        }
-
-        public void RecalculateBounds()
-        {
-        }
     }
 
     public class Shader : Object
     {
-        public static Shader Find(string name) => new Shader { name = name };
     }
 
     public class Material : Object
@@ -127,8 +96,6 @@ namespace UnityEngine
         public Color GetColor(string property) => properties.TryGetValue(property, out object c) ? (Color)c : Color.white;
         public void SetTexture(string property, Texture t) => properties[property] = t;
         public Texture GetTexture(string property) => properties.TryGetValue(property, out object t) ? (Texture)t : null;
-        public void SetFloat(string property, float v) => properties[property] = v;
-        public float GetFloat(string property) => properties.TryGetValue(property, out object v) ? (float)v : 0f;
     }
 
     public class Texture : Object
@@ -144,31 +111,6 @@ namespace UnityEngine
             this.width = width;
             this.height = height;
         }
-
-        public void SetPixel(int x, int y, Color c)
-        {
-        }
-
-        public void Apply()
-        {
-        }
-    }
-
-    public class RenderTexture : Texture
-    {
-    }
-
-    public class Sprite : Object
-    {
-        public Texture2D texture { get; set; }
-    }
-
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
     }
 
     public class Camera : Behaviour
@@ -176,14 +118,6 @@ namespace UnityEngine
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; }
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public RenderTexture targetTexture { get; set; }
-        public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
 
         /// <summary>The enabled camera tagged MainCamera.</summary>
         public static Camera main =>
@@ -225,40 +159,15 @@ namespace UnityEngine
         }
     }
 
-    public enum LightType
-    {
-        Spot,
-        Directional,
-        Point
-    }
-
-    public class Light : Behaviour
-    {
-        public float intensity { get; set; } = 1f;
-        public float range { get; set; } = 10f;
-        public Color color { get; set; } = Color.white;
-        public LightType type { get; set; } = LightType.Point;
-    }
-
     public enum FontStyle
     {
         Normal,
-        Bold,
-        Italic,
-        BoldAndItalic
-    }
-
-    public class Font : Object
-    {
+        Bold
     }
 
     public class TextMesh : Component
     {
         public string text { get; set; } = "";
-        public int fontSize { get; set; }
-        public float characterSize { get; set; } = 1f;
-        public Color color { get; set; } = Color.white;
-        public FontStyle fontStyle { get; set; }
     }
 
     public class AudioClip : Object
@@ -266,120 +175,50 @@ namespace UnityEngine
         public float length { get; set; } = 1f;
     }
 
-    /// <summary>Plays by game time: isPlaying until the clip's length has passed (a looping source plays on).</summary>
     public class AudioSource : Behaviour
     {
-        [NonSerialized]
-        private float startedAt = -1;
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
-        public float spatialBlend { get; set; }
-        public float minDistance { get; set; } = 1f;
-        public float maxDistance { get; set; } = 500f;
-        public float time { get; set; }
-
-        public bool isPlaying => startedAt >= 0 && gameObject.activeInHierarchy && (loop || clip == null || Time.time - startedAt < clip.length / Math.Max(Math.Abs(pitch), 0.01f));
 
         public void Play()
         {
-            startedAt = Time.time;
             if (clip != null)
             {
                 Engine.Log("[audio] " + transform.Path + " plays " + clip.name);
             }
         }
 
-        public void PlayOneShot(AudioClip c)
-        {
-            Engine.Log("[audio] " + transform.Path + " plays " + c?.name);
-        }
-
-        public void PlayOneShot(AudioClip c, float volumeScale) => PlayOneShot(c);
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) => Engine.Log("[audio] plays " + clip?.name + " at " + position);
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) => PlayClipAtPoint(clip, position);
-        public void Stop() => startedAt = -1;
-        public void Pause() => startedAt = -1;
-    }
-
-    public enum WrapMode
-    {
-        Default = 0,
-        Once = 1,
-        Loop = 2,
-        PingPong = 4,
-        ClampForever = 8
+        public void Stop()
+        {
+        }
     }
 
     public enum PlayMode
     {
-        StopSameLayer = 0,
         StopAll = 4
     }
 
-    public class AnimationClip : Object
-    {
-        public float length { get; set; } = 1f;
-    }
-
-    public class AnimationState
-    {
-        public float speed { get; set; } = 1f;
-        public float time { get; set; }
-        public float length { get; set; } = 1f;
-        public string name { get; set; }
-    }
-
-    /// <summary>Holds named clips; Play records the playing clip for its length of game time.</summary>
+    /// <summary>Play records the playing clip.</summary>
     public class Animation : Behaviour
     {
-        private readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-        [NonSerialized]
-        private float startedAt = -1;
-        public AnimationClip clip { get; set; }
-        public WrapMode wrapMode { get; set; }
         public string Playing { get; private set; }
-
-        public AnimationState this[string name]
-        {
-            get
-            {
-                if (!states.TryGetValue(name, out AnimationState s))
-                {
-                    s = new AnimationState { name = name };
-                    states[name] = s;
-                }
-                return s;
-            }
-        }
-
-        public bool isPlaying => startedAt >= 0 && Time.time - startedAt < (Playing == null ? 0 : this[Playing].length);
-
-        public bool Play() => Play(clip?.name ?? "");
 
         public bool Play(string name)
         {
             Playing = name;
-            startedAt = Time.time;
             return true;
         }
 
         public bool Play(string name, PlayMode mode) => Play(name);
-        public void CrossFade(string name) => Play(name);
-        public void Stop() => startedAt = -1;
-        public bool IsPlaying(string name) => isPlaying && Playing == name;
     }
 
     public class ParticleEmitter : Component
     {
-        public bool emit { get; set; } = true;
-        public float minEmission { get; set; }
         public float maxEmission { get; set; }
         public Vector3 localVelocity { get; set; }
-        public bool enabled { get; set; } = true;
     }
 
     public class EllipsoidParticleEmitter : ParticleEmitter
@@ -394,6 +233,5 @@ namespace UnityEngine
                 .SelectMany(g => type.IsInstanceOfType(g) ? new Object[] { g } : g.components.Where(type.IsInstanceOfType).Cast<Object>()).ToArray();
 
         public static T[] FindObjectsOfTypeAll<T>() where T : Object => FindObjectsOfTypeAll(typeof(T)).Cast<T>().ToArray();
-        public static T Load<T>(string path) where T : Object => null;
     }
 }
