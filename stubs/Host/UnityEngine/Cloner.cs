@@ -44,7 +44,7 @@ namespace UnityEngine
 
         private static GameObject CopyTree(GameObject source, Transform parent, Dictionary<object, object> map, List<(Component, Component)> pairs)
         {
-            GameObject g = new GameObject(source.name, true, source.transform.GetType())
+            GameObject g = new GameObject(source.name, source.transform.GetType())
             {
                 tag = source.tag,
                 layer = source.layer,

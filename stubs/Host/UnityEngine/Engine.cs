@@ -4,7 +4,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 
@@ -22,8 +21,6 @@ namespace UnityEngine
         private static int sceneVersion = -1;
         private static GameObject[] scene = new GameObject[0];
 
-        /// <summary>Where the engine and the loader print; the runner may point it elsewhere.</summary>
-        public static TextWriter Output = Console.Out;
         /// <summary>Called each frame after the behaviours' Update, and in the GUI pass: the loader's mods hook here.</summary>
         public static event Action Updating;
         public static event Action Drawing;
@@ -31,8 +28,7 @@ namespace UnityEngine
 
         public static void Log(string line)
         {
-            Output.WriteLine(line);
-            Output.Flush();
+            Console.WriteLine(line);
         }
 
         public static void Report(Exception e)
@@ -175,30 +171,25 @@ namespace UnityEngine
             return m;
         }
 
-        /// <summary>Calls a message method if the behaviour has one; an exception is printed and the frame goes on.</summary>
-        public static object Call(Behaviour b, string name, object arg)
+        /// <summary>Calls a message method if the behaviour has one (one returning IEnumerator runs as a coroutine);
+        /// an exception is printed and the frame goes on.</summary>
+        internal static void Call(Behaviour b, string name, object arg)
         {
             MethodInfo m = Method(b.GetType(), name);
             if (m == null)
             {
-                return null;
+                return;
             }
             try
             {
-                object result = m.Invoke(b, m.GetParameters().Length == 1 ? new[] { arg } : null);
-                if (result is IEnumerator routine && m.ReturnType == typeof(IEnumerator) && b is MonoBehaviour mb && name != "StartCoroutine")
+                if (m.Invoke(b, m.GetParameters().Length == 1 ? new[] { arg } : null) is IEnumerator routine && b is MonoBehaviour mb)
                 {
-                    if (name == "Start" || name == "Awake" || name.StartsWith("OnTrigger", StringComparison.Ordinal))
-                    {
-                        mb.StartCoroutine(routine);
-                    }
+                    mb.StartCoroutine(routine);
                 }
-                return result;
             }
             catch (Exception e)
             {
                 Report(e);
-                return null;
             }
         }
 
