@@ -9,9 +9,7 @@ namespace MSCLoader
     {
         OnMenuLoad,
         OnNewGame,
-        PreLoad,
         OnLoad,
-        PostLoad,
         OnSave,
         OnGUI,
         Update,

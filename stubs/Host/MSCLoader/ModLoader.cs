@@ -45,10 +45,10 @@ namespace MSCLoader
                     mods.Add(mod);
                 }
             }
-            UnityEngine.Engine.Updating += () => Each(m => m.Run(Setup.Update, m.Update), CurrentScene == CurrentScene.Game);
-            UnityEngine.Engine.Drawing += () => Each(m => m.Run(Setup.OnGUI, m.OnGUI), CurrentScene == CurrentScene.Game);
-            Each(m => m.ModSetup(), true);
-            Each(m => m.Run(Setup.ModSettings, m.ModSettings), true);
+            UnityEngine.Engine.Updating += () => InGame(m => m.Run(Setup.Update, m.Update));
+            UnityEngine.Engine.Drawing += () => InGame(m => m.Run(Setup.OnGUI, m.OnGUI));
+            Each(m => m.ModSetup());
+            Each(m => m.Run(Setup.ModSettings, m.ModSettings));
             Menu();
         }
 
@@ -57,11 +57,11 @@ namespace MSCLoader
             CurrentScene = CurrentScene.MainMenu;
             Application.loadedLevel = 1;
             Application.loadedLevelName = "MainMenu";
-            Each(m => m.Run(Setup.OnMenuLoad, m.OnMenuLoad), true);
+            Each(m => m.Run(Setup.OnMenuLoad, m.OnMenuLoad));
         }
 
         /// <summary>The menu's new game choice, before the game scene loads.</summary>
-        public static void NewGame() => Each(m => m.Run(Setup.OnNewGame, m.OnNewGame), true);
+        public static void NewGame() => Each(m => m.Run(Setup.OnNewGame, m.OnNewGame));
 
         /// <summary>The game scene has loaded: OnLoad.</summary>
         public static void LoadGame()
@@ -69,19 +69,22 @@ namespace MSCLoader
             CurrentScene = CurrentScene.Game;
             Application.loadedLevel = 3;
             Application.loadedLevelName = "GAME";
-            Each(m => m.Run(Setup.PreLoad, null), true);
-            Each(m => m.Run(Setup.OnLoad, m.OnLoad), true);
-            Each(m => m.Run(Setup.PostLoad, null), true);
+            Each(m => m.Run(Setup.OnLoad, m.OnLoad));
         }
 
-        public static void Save() => Each(m => m.Run(Setup.OnSave, m.OnSave), true);
+        public static void Save() => Each(m => m.Run(Setup.OnSave, m.OnSave));
 
-        private static void Each(Action<Mod> call, bool when)
+        /// <summary>Mods' Update and OnGUI run in the game scene only.</summary>
+        private static void InGame(Action<Mod> call)
         {
-            if (!when)
+            if (CurrentScene == CurrentScene.Game)
             {
-                return;
+                Each(call);
             }
+        }
+
+        private static void Each(Action<Mod> call)
+        {
             foreach (Mod m in mods)
             {
                 try

@@ -12,11 +12,8 @@ namespace MSCLoader
 {
     public class Settings
     {
-        public Settings(string id, string name, Action doAction)
+        public Settings(string id, string name, Action doAction) : this(id, name, null, doAction)
         {
-            ID = id;
-            Name = name;
-            DoAction = doAction;
         }
 
         internal Settings(string id, string name, object value, Action onChange)
@@ -32,7 +29,6 @@ namespace MSCLoader
         public object Value { get; set; }
         public Action DoAction { get; }
         internal string Kind { get; set; } = "button";
-        internal Mod Mod { get; set; }
 
         public static void AddHeader(Mod mod, string headerTitle) => Add(mod, new Settings(null, headerTitle, null, null) { Kind = "header" });
         public static void AddHeader(Mod mod, string headerTitle, Color backgroundColor) => AddHeader(mod, headerTitle);
@@ -64,11 +60,7 @@ namespace MSCLoader
         internal int Min { get; private set; }
         internal int Max { get; private set; }
 
-        private static void Add(Mod mod, Settings s)
-        {
-            s.Mod = mod;
-            mod.settings.Add(s);
-        }
+        private static void Add(Mod mod, Settings s) => mod.settings.Add(s);
 
         private static string FilePath(Mod mod) => Path.Combine(ModLoader.GetModSettingsFolder(mod), "settings.json");
 
