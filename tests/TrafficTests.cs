@@ -73,8 +73,9 @@ namespace Tests
         [Fact]
         public void SleepingRespawnsTheTrafficWhenSetAndClearsTheUniqueCars()
         {
-            string script = "continue\nframes 1\nshow " + Cars + "\nshow " + Unique + "\nset PlayerSleeps true\nwait 7\nshow " + Cars + "\nshow " + Unique + "\n";
+            string script = "continue\nframes 1\nshow " + Cars + "\nshow " + Unique + "\nset PlayerSleeps true\nwait 7\nshow " + Cars + "\nshow " + Unique + "\nwait 5\n";
             string output = Runner.Run(script);
+            Assert.DoesNotMatch("(?m)^error:", Runner.After(output, "wait 5"));
             string before = Upto(output, "set PlayerSleeps true");
             Assert.Contains("CarsSpawned=3 ", Runner.After(before, "show " + Unique));
             Assert.Empty(Traffic(Runner.After(before, "show " + Cars)).Intersect(Traffic(Runner.After(output, "show " + Cars))));
