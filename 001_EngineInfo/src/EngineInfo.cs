@@ -3,7 +3,6 @@ using MSCLoader;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 
 namespace EngineInfo
@@ -31,14 +30,13 @@ namespace EngineInfo
         /// </summary>
         private Dictionary<string, FsmVariableDetails> wearElements = new Dictionary<string, FsmVariableDetails>();
         /// <summary>
-        /// Replaced as a whole list at the end of each scan, so the GUI keeps drawing the previous
-        /// snapshot while a scan runs.
+        /// Replaced as a whole list at the end of each scan.
         /// </summary>
         private List<FsmVariableDetails> wearElementsSorted = new List<FsmVariableDetails>();
         private Dictionary<string, FsmVariableDetails> damagedElements = new Dictionary<string, FsmVariableDetails>();
         private List<FsmVariableDetails> damagedElementsSorted = new List<FsmVariableDetails>();
 
-        private Thread _motorStatusUpdate;
+        private bool _motorStatusUpdated;
         public override string ID => "EngineInfo";
         public override string Name => "EngineInfo";
         public override string Author => "Dev (original: ModMaker)";
@@ -100,26 +98,19 @@ namespace EngineInfo
             // Level 3 is the only level where the window is drawn and where car state is scanned.
             if (_guiShow && Application.loadedLevel == 3)
             {
-                // The first scan starts as soon as the window opens instead of waiting for the
+                // The first scan runs as soon as the window opens instead of waiting for the
                 // timer, so values appear at once.
-                if (_motorStatusUpdate == null)
+                if (!_motorStatusUpdated)
                 {
-                    _motorStatusUpdate = new Thread(GetCarStatus);
-                    _motorStatusUpdate.Start();
+                    _motorStatusUpdated = true;
+                    GetCarStatus();
                 }
                 _timer += Time.deltaTime;
-                // With a period of 1 second, a new scan starts about once a second, but only if
-                // the previous one has finished; a slow scan just delays the next.
+                // With a period of 1 second, a new scan runs about once a second, on the main
+                // thread, since engine objects and FSMs can only be read there.
                 if (_timer > _updatePeriod)
                 {
-                    if (!_motorStatusUpdate.IsAlive)
-                    {
-                        _motorStatusUpdate = new Thread(GetCarStatus);
-                        _motorStatusUpdate.Start();
-                    }
-
-                    // The timer resets even when a scan was still running, so a skipped tick waits
-                    // a full period before the next try.
+                    GetCarStatus();
                     _timer = 0;
                 }
             }
@@ -288,7 +279,7 @@ namespace EngineInfo
 
 
         /// <summary>
-        /// Runs on a worker thread. It walks every PlayMaker FSM and re-binds each tracked entry to
+        /// Runs on the main thread, from Update. It walks every PlayMaker FSM and re-binds each tracked entry to
         /// the live variable it finds, so later reads see current game values. Entries keep their
         /// previous binding when no matching FSM is found during a scan.
         /// </summary>

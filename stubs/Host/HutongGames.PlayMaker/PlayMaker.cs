@@ -207,17 +207,8 @@ public class PlayMakerFSM : MonoBehaviour
 
     public HutongGames.PlayMaker.FsmVariables FsmVariables => Fsm.Variables;
 
-    /// <summary>A copy, safe to walk while the scene changes (a mod reads it from a worker thread).</summary>
-    public static List<PlayMakerFSM> FsmList
-    {
-        get
-        {
-            lock (active)
-            {
-                return active.ToList();
-            }
-        }
-    }
+    /// <summary>A copy, safe to walk while the scene changes.</summary>
+    public static List<PlayMakerFSM> FsmList => active.ToList();
 
     /// <summary>Records the event and prints it; no transition runs.</summary>
     public void SendEvent(string eventName)
@@ -229,18 +220,12 @@ public class PlayMakerFSM : MonoBehaviour
     private void OnEnable()
     {
         Fsm.Owner = this;
-        lock (active)
-        {
-            active.Add(this);
-        }
+        active.Add(this);
     }
 
     private void OnDisable()
     {
-        lock (active)
-        {
-            active.Remove(this);
-        }
+        active.Remove(this);
     }
 }
 
