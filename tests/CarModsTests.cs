@@ -60,19 +60,21 @@ namespace Tests
         }
 
         [Fact]
-        public void GodModeDisablesDeathSeatsThePlayerAndLocksUnlistedParts()
+        public void GodModeDisablesDeathSeatsThePlayerAndLocksListedParts()
         {
             string output = Runner.Run("newgame\nframes 1\nshow PLAYER/Life\nshow PLAYER\nstate " + Car + "/PlayerTrigger PlayerTrigger \"Player in car\"\nframes 2\nshow PLAYER\n"
-                + "press RightControl G\nclick \"Lock Satsuma Parts\"\ngui\nshow \"block(Clone)\"\nshow \"bumper front(Clone)\"\nclick Close\nframes 3\ngui\n");
+                + "press RightControl G\nclick \"Lock Satsuma Parts\"\ngui\nshow \"block(Clone)\"\nshow \"bumper front(Clone)\"\nclick Close\nframes 3\ngui\n"
+                + "state " + Car + "/PlayerTrigger PlayerTrigger \"Wait for player\"\nframes 1\nshow PLAYER\n");
             string life = Runner.After(output, "show PLAYER/Life");
             Assert.Contains("state Alive (active) actions off\n", life);
             Assert.Contains("state Healthy (active) actions on\n", life);
             Assert.Contains("state Die actions off,off\n", life);
             Assert.StartsWith("PLAYER pos", Runner.After(Upto(output, "frames 2"), "show PLAYER"));
-            Assert.StartsWith("SATSUMA(557kg, 248)/PLAYER pos", Runner.After(output, "show PLAYER"));
+            Assert.StartsWith("SATSUMA(557kg, 248)/PLAYER pos", Runner.After(Upto(output, "press RightControl G"), "show PLAYER"));
+            Assert.StartsWith("PLAYER pos", Runner.After(output, "show PLAYER"));
             Assert.Contains("label PARTS LOCKED", Runner.After(Upto(output, "click Close"), "gui"));
-            Assert.Contains("float Tightness = 8\n", Runner.After(output, "show \"block(Clone)\""));
-            Assert.Contains("float Tightness = 10000\n", Runner.After(output, "show \"bumper front(Clone)\""));
+            Assert.Contains("float Tightness = 10000\n", Runner.After(output, "show \"block(Clone)\""));
+            Assert.Contains("float Tightness = 3\n", Runner.After(output, "show \"bumper front(Clone)\""));
             Assert.DoesNotContain("GodMode Settings", Runner.After(output, "gui"));
         }
     }

@@ -113,6 +113,11 @@ namespace GodMode
                                         // frame the state is active.
                                         playerObj.transform.parent = satsumaObj.transform;
                                     }
+                                    // Out of the car, the player no longer follows it.
+                                    else if (playerObj.transform.parent == satsumaObj.transform)
+                                    {
+                                        playerObj.transform.parent = null;
+                                    }
                                 }
 
                             }
@@ -178,7 +183,7 @@ namespace GodMode
         }
 
         /// <summary>
-        /// Sets Tightness to 10000 on FSMs under the car, except those whose owner is listed.
+        /// Sets Tightness to 10000 on FSMs under the car whose owner is one of the listed parts.
         /// </summary>
         private void LockSatsumaParts()
         {
@@ -197,13 +202,13 @@ namespace GodMode
                     PlayMakerFSM gameObjectFsm = (PlayMakerFSM)gameObjectComponent;
                     foreach (FsmFloat fsmVariablesFloatVariable in gameObjectFsm.FsmVariables.FloatVariables)
                     {
-                        // Only FSMs that carry a float named Tightness are touched. Owners named
-                        // below are skipped, and every other FSM under the car gets the new value.
+                        // Only FSMs that carry a float named Tightness are touched, and only those
+                        // whose owner is one of the bolted parts named below get the new value.
                         if (fsmVariablesFloatVariable.Name == "Tightness")
                         {
                             //CAR
                             #region SUSPENSIONS
-                            if (gameObjectFsm.Fsm.OwnerName != "halfshaft(xxxxx)"
+                            if (!(gameObjectFsm.Fsm.OwnerName != "halfshaft(xxxxx)"
                                 && gameObjectFsm.Fsm.OwnerName != "strut fl(xxxxx)"
                                 && gameObjectFsm.Fsm.OwnerName != "wishbone fl(xxxxx)"
                                 && gameObjectFsm.Fsm.OwnerName != "halfshaft(xxxxx)"
@@ -302,7 +307,7 @@ namespace GodMode
                                 && gameObjectFsm.Fsm.OwnerName != "wheel_spindle_r"
                                 && gameObjectFsm.Fsm.OwnerName != "drumbrake rr(xxxxx)"
                             #endregion
-                            )
+                            ))
                             {
                                 // This is written once per button press, so parts fitted after the
                                 // press keep whatever value the game gives them until the button
@@ -314,6 +319,7 @@ namespace GodMode
                 }
                 #endregion
 
+                _partsLocked = true;
             }
             catch (Exception e)
             {
@@ -321,8 +327,6 @@ namespace GodMode
                 ModConsole.Print("ERROR. REPORT TO RACEDEPARTMENT IF THIS ERROR IS SHOWN!");
 
             }
-
-            _partsLocked = true;
         }
 
         /// <summary>
