@@ -66,7 +66,7 @@ namespace Tests
         public void IconHoldersRegisterOnBothMapsAndLeaveThemWhenDestroyed()
         {
             string output = Runner.Run("setting Minimap bus_ChkBox false\nsetting Minimap BaleJob_ChkBox true\nsetting Minimap junkcar_ChkBox true\nnewgame\nframes 2\n"
-                + "show JOBS/HouseShit1/ShitIconHolder1\nshow BUS\nshow JOBS/Farm/Job/Haybales/Haybale\nshow REPAIRSHOP/JunkCar4\n"
+                + "show JOBS/HouseShit1/ShitIconHolder1\nshow BUS\nshow JOBS/Farm/Job/Haybales/Haybale\nshow REPAIRSHOP/JunkCar4\nshow \"GIFU(750/450psi)\"\n"
                 + "menu\ncontinue\nframes 2\nshow " + Render + "\npress LeftControl Keypad5\nframes 1\nshow " + Big + "/Mask/MapMask/BigMapRenderer\n");
             string holder = Runner.After(output, "show JOBS/HouseShit1/ShitIconHolder1");
             Assert.Contains("+ MakeMapObjects image=ShitIcon", holder);
@@ -74,6 +74,7 @@ namespace Tests
             Assert.DoesNotContain("BusIconHolder", Runner.After(output, "show BUS"));
             Assert.Contains("BaleIconHolder", Runner.After(output, "show JOBS/Farm/Job/Haybales/Haybale"));
             Assert.Contains("JunkCarIconHolder4", Runner.After(output, "show REPAIRSHOP/JunkCar4"));
+            Assert.Contains("GifuIconHolder", Runner.After(output, "show \"GIFU(750/450psi)\""));
             string small = Runner.After(output, "show " + Render);
             Assert.Equal(5, Count(small, "ShitIcon(Clone)"));
             Assert.Equal(1, Count(small, "PlayerIcon(Clone)"));
@@ -103,10 +104,11 @@ namespace Tests
         public void JobIconsBlinkOnlyWhileTheirDartIsActive()
         {
             string output = Runner.Run("newgame\nframes 2\nactive " + Darts + "Wood1 true\nframes 30\nshow " + Render + "\n"
-                + "frames 25\nshow " + Render + "\nframes 25\nactive " + Darts + "Wood1 false\nframes 1\nshow " + Render + "\n");
+                + "frames 25\nshow " + Render + "\nframes 25\nactive " + Darts + "Wood1 false\nframes 1\nshow " + Render + "\nshow " + Darts + "Wood1\n");
             string[] shown = output.Split("> show " + Render + "\n").Skip(1).ToArray();
             Assert.Equal(new[] { true, false, false }, shown.Select(s => s.Contains("WoodGuyIcon(Clone) (inactive)")).ToArray());
             Assert.DoesNotContain("ShitIcon(Clone) (inactive)", shown[0]);
+            Assert.Contains("+ ActiveStatusDetector IsActive=False", Runner.After(output, "show " + Darts + "Wood1"));
         }
 
         [Fact]

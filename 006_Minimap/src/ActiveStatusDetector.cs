@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Minimap
 {
     /// <summary>
-    /// Holds the GameObject's activeInHierarchy as of the last Start or Update.
+    /// Holds the GameObject's activeInHierarchy as of the last Start, Update or OnDisable.
     /// </summary>
     public class ActiveStatusDetector : MonoBehaviour
     {
@@ -29,6 +29,15 @@ namespace Minimap
             {
                 IsActive = false;
             }
+        }
+
+        /// <summary>
+        /// Update does not run on an inactive object, so the flag is cleared here when the object
+        /// or a parent is deactivated.
+        /// </summary>
+        void OnDisable()
+        {
+            IsActive = false;
         }
     }
 }

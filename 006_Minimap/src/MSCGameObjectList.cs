@@ -2,6 +2,7 @@ using MSCLoader;
 using HutongGames.PlayMaker;
 using UnityEngine.SceneManagement;
 using UnityEngine;
+using System.Linq;
 
 namespace Minimap
 {
@@ -130,7 +131,8 @@ namespace Minimap
             KekmetTrailer = GameObject.Find("FLATBED");
             Jonnez = GameObject.Find("JONNEZ ES(Clone)");
             Ruscko = GameObject.Find("RCO_RUSCKO12(270)");
-            Gifu = GameObject.Find("GIFU(750/450psi)");
+            // Find reads the slash in this name as a path, so the object is matched by its name.
+            Gifu = Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name == "GIFU(750/450psi)");
             Boat = GameObject.Find("BOAT");
             Satsuma = GameObject.Find("SATSUMA(557kg, 248)");
             // Stores the FsmFloat itself, not its value, so reading .Value later gives the current

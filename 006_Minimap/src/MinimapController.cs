@@ -48,7 +48,11 @@ namespace Minimap
             {
                 if (mapObjects[i].Owner == o)
                 {
-                    Destroy(mapObjects[i].Icon);
+                    // The icon's own clone goes, not just its Image; one destroyed with the scene is skipped.
+                    if (mapObjects[i].Icon)
+                    {
+                        Destroy(mapObjects[i].Icon.gameObject);
+                    }
                     continue;
                 }
                 newList.Add(mapObjects[i]);
