@@ -118,17 +118,20 @@ namespace Tests
         }
 
         [Fact]
-        public void SavedCratesComeBackAndCleanSavesDeletesThem()
+        public void SavedCratesComeBackAndSavingNoneOrCleanSavesDeletesThem()
         {
             string dir = Runner.NewDir();
             Runner.Run("continue\n" + Open + "frames 3\nlookat " + Apple + "triggercajas\nmouse\nmove cajamanzana(Clone) 1 2 3\n"
                 + "lookat " + Orange + "triggercajas\nmouse\nsave\n", dir);
             string output = Runner.Run("continue\nframes 3\nshow cajamanzana(Clone)\nshow cajanaranja(Clone)\n" + Open + "frames 1\n"
-                + "show trabajomanzana(Clone)\nsetting NewJob borrar\n", dir);
+                + "show trabajomanzana(Clone)\ndestroy cajamanzana(Clone)\ndestroy cajanaranja(Clone)\nsave\n", dir);
             Assert.Contains("cajamanzana(Clone) pos (1.0, 2.0, 3.0)", output);
             Assert.Contains("cajanaranja(Clone) pos (1591.3, 6.2, 650.3)", output);
             Assert.Contains("tienecaja=1", Runner.After(output, "show trabajomanzana(Clone)"));
-            Assert.Empty(Directory.GetFiles(Path.Combine(dir, "Mods", "Config", "Mod Settings", "NewJob"), "*.save"));
+            string saves = Path.Combine(dir, "Mods", "Config", "Mod Settings", "NewJob");
+            Assert.Empty(Directory.GetFiles(saves, "*.save"));
+            Runner.Run("continue\n" + Open + "frames 3\nlookat " + Apple + "triggercajas\nmouse\nsave\nsetting NewJob borrar\n", dir);
+            Assert.Empty(Directory.GetFiles(saves, "*.save"));
         }
     }
 }

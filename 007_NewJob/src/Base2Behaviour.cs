@@ -230,7 +230,7 @@ namespace NewJob{
                 // count as their length. tienecaja is stored with them so the stand hides the same
                 // number of crates after loading.
                 CajaManzana2Behaviour[] values = FindObjectsOfType<CajaManzana2Behaviour>();
-                if (values != null)
+                if (values.Length > 0)
                 {
                     for (int j = 0; j < values.Length; j++)
                     {

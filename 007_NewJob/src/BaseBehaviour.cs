@@ -205,9 +205,8 @@ namespace NewJob
         {
             CajaManzanaBehaviour[] casesBehaviours = FindObjectsOfType<CajaManzanaBehaviour>();
             // FindObjectsOfType returns an empty array rather than null when no boxes exist, so
-            // with zero boxes nothing is written and the old file is left as it was; the delete
-            // branch below is reached only on null.
-            if (casesBehaviours != null)
+            // with zero boxes the old file is deleted, and the next load restores none.
+            if (casesBehaviours.Length > 0)
             {
                 // The outer loop rebuilds the same full list once per box and writes the file each
                 // pass, so the file ends up holding one SaveDataList with every box. With N boxes

@@ -72,7 +72,11 @@ namespace NewJob
 
         private void OnDestroy()
         {
-            m_bundle.Unload(true);
+            // The bundle is missing when its file or the loader version was wrong.
+            if (m_bundle != null)
+            {
+                m_bundle.Unload(true);
+            }
         }
     }
 }
