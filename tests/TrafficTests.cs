@@ -110,6 +110,26 @@ namespace Tests
         }
 
         [Fact]
+        public void ACarBrakesBehindAnotherAndForgetsItWhenTheRayHitsSomethingElseOrItIsGone()
+        {
+            string a = Unique + "/CommonCar1";
+            string b = Cars + "/CommonCar2_9919";
+            string trigger = "\"SATSUMA(557kg, 248)\"/PlayerTrigger PlayerTrigger ";
+            string output = Runner.Run("continue\nmove PLAYER 0 0 3000\nwait 5\nmove " + a + " 2 0 3000\nturn " + a + " 0 0 0\nmove " + b + " 2 0 3015\nturn " + b + " 0 0 0\n"
+                + "frames 3\nshow " + a + "/Ray\nshow " + a + "\nactive " + a + "/Overtaking false\nframes 1\nshow " + a + "\n"
+                + "state " + trigger + "\"Player in car\"\nframes 1\nmove PLAYER 2 0 3010\nframes 1\nshow " + a + "/Ray\n"
+                + "state " + trigger + "\"Wait for player\"\nframes 1\nmove PLAYER 0 0 2000\nframes 1\nshow " + a + "/Ray\ndestroy " + b + "\nframes 2\nshow " + a + "/Ray\n");
+            NoErrors(output);
+            string[] rays = Regex.Split(output, "> show " + a + "/Ray\n").Skip(1).Select(Until).ToArray();
+            Assert.Contains("VehicleDetected=True collider=TriangleDetecter vehicle=CommonCar2_9919", rays[0]);
+            Assert.Contains("BrakeForce=1 ", Runner.After(Upto(output, "active " + a + "/Overtaking false"), "show " + a));
+            Assert.Contains("BrakeForce=0 ", Runner.After(output, "show " + a));
+            Assert.Contains("VehicleDetected=False collider=PLAYER vehicle=SATSUMA", rays[1]);
+            Assert.Contains("VehicleDetected=True collider=TriangleDetecter vehicle=CommonCar2_9919", rays[2]);
+            Assert.Contains("VehicleDetected=False collider=null vehicle=null", rays[3]);
+        }
+
+        [Fact]
         public void CarsDrivePublishTheirLaneAndSpeedAndFlashBeforeTheCheckpoint()
         {
             string car = Unique + "/CommonCar1";

@@ -69,6 +69,9 @@ namespace TrafficCarExpansion
                 yield return null;
             }
 
+            // From here on the car is off the highway, so OnDisable removes it.
+            IsGoing = true;
+
             //Disable Overtaking, TriangleDetecter and put it on the route into town
             overtaking.enabled = false;
             triangle.enabled = false;

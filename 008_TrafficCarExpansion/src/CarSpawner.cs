@@ -131,6 +131,9 @@ namespace TrafficCarExpansion
 
             if (pause) yield return new WaitForSeconds(3f);
 
+            // A despawn during the pause cleared this point and the list, so no car is made.
+            if (pause && !carsSpawned) yield break;
+
             GameObject car;
             int CarIndex;
 
@@ -278,6 +281,9 @@ namespace TrafficCarExpansion
 
             //wait for speed up
             yield return new WaitForSeconds(8f);
+
+            // A despawn may have destroyed the car meanwhile.
+            if (car == null) yield break;
 
             //return original throttle
             controls.ThrottleAccel = throttle;

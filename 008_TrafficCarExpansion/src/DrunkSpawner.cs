@@ -10,12 +10,13 @@ namespace TrafficCarExpansion
         private void Awake()
         {
             Spawn();
-            b = true;
         }
 
+        // b is set after the first OnEnable, which follows Awake, so the first load rolls once.
         private void OnEnable()
         {
             if(b) Spawn();
+            b = true;
         }
 
         /// <summary>

@@ -51,9 +51,10 @@ namespace TrafficCarExpansion
                     if (vehicle != parCol.gameObject)
                     {
                         vehicle = parCol.gameObject;
-                        // FsmGet is cleared whenever the parent changes, so values are never read
-                        // from the previous vehicle's FSM.
+                        // FsmGet and VehicleDetected are cleared whenever the parent changes, so
+                        // values are never read from or reported for the previous vehicle.
                         FsmGet = false;
+                        VehicleDetected = false;
                     }
                 }
 
@@ -86,15 +87,15 @@ namespace TrafficCarExpansion
                 VehicleDetected = false;
 
             // A miss sets VehicleDetected false, but this block sets it true again while FsmGet
-            // holds. Detection therefore lasts until the vehicle is 180 m or more away, when all
-            // references are cleared.
+            // holds. Detection therefore lasts until the vehicle is 180 m or more away, or
+            // destroyed, when all references are cleared.
             if (FsmGet == true)
             {
                 //If Steering FSM found: take lane and speed value
                 OtherLane = othersteering.FsmVariables.FindFsmFloat("Lane").Value;
                 OtherSpeed = othersteering.FsmVariables.FindFsmFloat("SpeedKMH").Value;
                 VehicleDetected = true;
-                dist = (transform.position - vehicle.transform.position).magnitude;
+                dist = vehicle != null ? (transform.position - vehicle.transform.position).magnitude : 180;
                 if (dist >= 180)
                 {
 

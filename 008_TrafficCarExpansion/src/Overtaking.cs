@@ -78,8 +78,8 @@ namespace TrafficCarExpansion
 
             if (IsOvertaking == true)
             {
-                //Track distance to the other vehicle
-                Distance = (MyVehicle.position - otherVehicle.transform.position).magnitude;
+                //Track distance to the other vehicle; one destroyed meanwhile counts as far away
+                Distance = otherVehicle != null ? (MyVehicle.position - otherVehicle.transform.position).magnitude : 180;
             }
 
             // While passing, a car found within 0.5 of LanePassing aborts the pass.
@@ -420,13 +420,15 @@ namespace TrafficCarExpansion
         /// <summary>
         /// StopAllCoroutines ends Overtake and AbortOvertake at any step. The lane snaps back to
         /// MyLane and the handles are cleared so Update can start again. A BlinkerState of 3 is
-        /// left as it is.
+        /// left as it is. The brake that a pass or an abort was holding is released.
         /// </summary>
         public void StopAllOvertakes()
         {
             if (blinkers.BlinkerState != 3)
                 blinkers.Blinker(0);
             StopAllCoroutines();
+            if (IsOvertaking || AbortingOvertake)
+                controls.BrakeForce = 0;
             if (triangle != null)
                 triangle.StopCoroutines();
             navi.LanePosition = MyLane;

@@ -36,8 +36,8 @@ namespace TrafficCarExpansion
 
                 if (WaitTimer >= WaitLimit)
                 {
-                    // After a successful roll, pause and CarIsGoing stay true. This component
-                    // never clears them, so at most one car is sent.
+                    // After a successful roll, pause and CarIsGoing stay true until the sent car's
+                    // CarGoesToPerajarvi clears them, or here when no car qualifies.
                     pause = true;
                     WaitTimer = 0;
                     float chance = Random.value;
@@ -53,6 +53,13 @@ namespace TrafficCarExpansion
                             {
                                 list.Add(car);
                             }
+                        }
+
+                        if (list.Count == 0)
+                        {
+                            pause = false;
+                            CarIsGoing = false;
+                            return;
                         }
 
                         // Range(int, int) excludes the maximum, so the index stays below

@@ -22,22 +22,24 @@ namespace TrafficCarExpansion
         public Transform parent;
 
         /// <summary>
-        /// Rolls once in Awake. b lets later enables roll again.
+        /// Rolls once in Awake. b, set by the OnEnable that follows Awake, lets later enables roll
+        /// again.
         /// </summary>
         private void Awake()
         {
             StartCoroutine(SpawnMuscle());
-            b = true;
         }
 
         private void OnEnable()
         {
             if (!Spawned && b) StartCoroutine(SpawnMuscle());
+            b = true;
         }
 
         /// <summary>
         /// On day 7 the car survives a disable and Spawned stays true, so no second car appears. On
-        /// other days it is destroyed and Spawned is reset.
+        /// other days it is destroyed and Spawned is reset. A spawn cut short by the disable, with
+        /// no car yet, resets Spawned too.
         /// </summary>
         private void OnDisable()
         {
@@ -48,6 +50,10 @@ namespace TrafficCarExpansion
                     Destroy(SpawnedCar);
                     Spawned = false;
                 }
+            }
+            else
+            {
+                Spawned = false;
             }
         }
 

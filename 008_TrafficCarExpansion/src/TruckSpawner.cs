@@ -98,6 +98,8 @@ namespace TrafficCarExpansion
         {
             if (Spawned) // failsafe
             {
+                // A spawn still waiting for a clear point is cancelled with the truck.
+                StopAllCoroutines();
                 if (truck != null) Destroy(truck);
                 // Cleared even if the truck was already destroyed elsewhere, so a later call can
                 // spawn again.
