@@ -219,7 +219,7 @@ namespace EngineInfo
             offset = 40;
             foreach (FsmVariableDetails element in _tuningElements)
             {
-                this.DisplayLabel(element, 320, offset, 150, 100, floatVal => floatVal.ToString("0.000") ?? "");
+                this.DisplayLabel(element, 320, offset, 150, 100, floatVal => floatVal.ToString("0.000"));
                 offset += 20;
             }
         }

@@ -328,20 +328,20 @@ namespace FastTravel
         {
             // Example: 900 s times 12 is 10800 game seconds, 3 hours, shown as "2 - 4 hours".
             // Anything under 2 hours shows "1 - 3".
-            int lowHour = Mathf.FloorToInt(time * gameTimeSpeedMultiplier / 3600);
-            if (lowHour < 2)
+            int hours = Mathf.FloorToInt(time * gameTimeSpeedMultiplier / 3600);
+            if (hours < 2)
             {
-                lowHour = 2;
+                hours = 2;
             }
 
-            int highHour = lowHour - 1;
-            int lowerHour = lowHour + 1;
+            int lowHour = hours - 1;
+            int highHour = hours + 1;
 
             Needs travel = CalculateTravel();
 
             // Time
             GUI.Label(new Rect(20, 20, 100, 30), "Time");
-            GUI.Label(new Rect(110, 20, 100, 30), highHour + " - " + lowerHour + " hours");
+            GUI.Label(new Rect(110, 20, 100, 30), lowHour + " - " + highHour + " hours");
 
             // Thirst
             GUI.Label(new Rect(20, 50, 100, 30), "Thirst");
@@ -411,7 +411,6 @@ namespace FastTravel
         /// </summary>
         private Needs CalculateTravel()
         {
-            float speed = FsmVariables.GlobalVariables.FindFsmFloat("PlayerMovementSpeed").Value;
             Needs needs;
             float multiplier = time / needsUpdateDelay;
             float alchoholUpdateTimer = time / needsAlcoholDelay;
