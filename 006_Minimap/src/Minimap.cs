@@ -154,12 +154,11 @@ namespace Minimap
         {
             //Called once, when mod is loading after game is fully loaded
             
-            string text = Name;
             // The save path is settings folder plus "Minimap.json". Until this runs it is null,
             // and File.Exists returns false for null, so the reset button then reports not found.
-            string obj = ModLoader.GetModSettingsFolder(this);
-            string fileName = text + ".json";
-            savepath = Path.Combine(obj, fileName);
+            string settingsFolder = ModLoader.GetModSettingsFolder(this);
+            string fileName = Name + ".json";
+            savepath = Path.Combine(settingsFolder, fileName);
 
             Keybind.Add(this, ModLoader_Settings.ToggleMinimapSmall_Keybind);
             Keybind.Add(this, ModLoader_Settings.ToggleMinimapBig_Keybind);

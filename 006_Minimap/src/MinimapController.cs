@@ -69,11 +69,11 @@ namespace Minimap
         /// </summary>
         private void DrawMapIcons()
         {
-            foreach (MinimapObjectsSmall i in mapObjects)
+            foreach (MinimapObjectsSmall mapObject in mapObjects)
             {
-                Vector3 iconPos = mapCamera.WorldToViewportPoint(i.Owner.transform.position);
+                Vector3 iconPos = mapCamera.WorldToViewportPoint(mapObject.Owner.transform.position);
                 // Reparents every frame, so a new icon joins this map on its first draw.
-                i.Icon.transform.SetParent(base.transform);
+                mapObject.Icon.transform.SetParent(base.transform);
 
                 RectTransform rectTransform = base.GetComponent<RectTransform>();
                 Vector3[] corners = new Vector3[4];
@@ -84,8 +84,7 @@ namespace Minimap
                 iconPos.y = Mathf.Clamp(iconPos.y * screenSpace.height + corners[0].y, corners[0].y, corners[1].y);
                 iconPos.z = 0f;
 
-                iconPos.z = 0f;
-                i.Icon.transform.position = iconPos;
+                mapObject.Icon.transform.position = iconPos;
 
             }
         }

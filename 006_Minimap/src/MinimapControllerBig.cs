@@ -55,10 +55,10 @@ namespace Minimap
 
         private void DrawMapIcons()
         {
-            foreach (MinimapObjectsBig i in mapObjects)
+            foreach (MinimapObjectsBig mapObject in mapObjects)
             {
-                Vector3 iconPos = mapCamera.WorldToViewportPoint(i.Owner.transform.position);
-                i.Icon.transform.SetParent(base.transform);
+                Vector3 iconPos = mapCamera.WorldToViewportPoint(mapObject.Owner.transform.position);
+                mapObject.Icon.transform.SetParent(base.transform);
 
                 RectTransform rectTransform = base.GetComponent<RectTransform>();
                 Vector3[] corners = new Vector3[4];
@@ -69,7 +69,7 @@ namespace Minimap
                 iconPos.y = Mathf.Clamp(iconPos.y * screenSpace.height + corners[0].y, corners[0].y, corners[1].y);
                 iconPos.z = 0f;
 
-                i.Icon.transform.position = iconPos;
+                mapObject.Icon.transform.position = iconPos;
             }
         }
         private void Update()

@@ -49,9 +49,9 @@ namespace Minimap
 					{
 						// The break means only the first entry in the list gets an icon; an empty
 						// list adds none.
-						foreach (GameObject gameObject in MinimapBalesStatus.PlayMakerArrayListProxy._arrayList)
+						foreach (GameObject bale in MinimapBalesStatus.PlayMakerArrayListProxy._arrayList)
 						{
-							StartCoroutine(AddIcon(SetupIconHolder("BaleIconHolder", gameObject), AssetBundleLoading.BaleIcon.GetComponent<Image>()));
+							StartCoroutine(AddIcon(SetupIconHolder("BaleIconHolder", bale), AssetBundleLoading.BaleIcon.GetComponent<Image>()));
 							break;
 						}
 					}
@@ -190,8 +190,7 @@ namespace Minimap
 		/// </summary>
 		private void AddBlink()
 		{
-			GameObject MinimapRenderer = AssetBundleLoading.MinimapRenderer;
-			MinimapRenderer.AddComponent<MinimapIconBlink>();
+			AssetBundleLoading.MinimapRenderer.AddComponent<MinimapIconBlink>();
 		}
 
 		/// <summary>
@@ -200,11 +199,11 @@ namespace Minimap
 		/// </summary>
 		public GameObject SetupIconHolder(string gameObjectName, GameObject parentGameObject)
 		{
-			GameObject gameObject = new GameObject();
-			gameObject.name = gameObjectName;
-			gameObject.layer = 31;
-			gameObject.transform.SetParent(parentGameObject.transform, false);
-			return gameObject;
+			GameObject iconHolder = new GameObject();
+			iconHolder.name = gameObjectName;
+			iconHolder.layer = 31;
+			iconHolder.transform.SetParent(parentGameObject.transform, false);
+			return iconHolder;
 		}
 
 		/// <summary>

@@ -13,17 +13,14 @@ namespace Minimap
         public static string modName = typeof(Minimap).Namespace;
         public static string GetSaveFile(Mod mod)
         {
-            string modName = typeof(Minimap).Namespace;
-            string Path = ModLoader.GetModSettingsFolder(mod);
-            string FileNameExtension = modName + ".json";
-            string result = System.IO.Path.Combine(Path, FileNameExtension);
-            return result;
+            string settingsFolder = ModLoader.GetModSettingsFolder(mod);
+            string fileName = modName + ".json";
+            return Path.Combine(settingsFolder, fileName);
         }
 
         public static bool IsSaveFileExists(Mod mod)
         {
-            bool result = File.Exists(GetSaveFile(mod));
-            return result;
+            return File.Exists(GetSaveFile(mod));
         }
 
         public static void Save(Mod mod)
