@@ -227,20 +227,20 @@ namespace NewJob
                         tienecaja = tienecaja
                     };
 
-                    // Each index y must fill the same slot in every parallel array, because Load
-                    // rebuilds box y from posX[y], posY[y], posZ[y] and the matching rotation and
+                    // Each index i must fill the same slot in every parallel array, because Load
+                    // rebuilds box i from posX[i], posY[i], posZ[i] and the matching rotation and
                     // count.
-                    for (int y = 0; y < list.spawned.Length; y++)
+                    for (int i = 0; i < list.spawned.Length; i++)
                     {
-                        list.spawned[y] = casesBehaviours[y].spawneado;
-                        list.nummanzanas[y] = casesBehaviours[y].nummanzanas;
+                        list.spawned[i] = casesBehaviours[i].spawneado;
+                        list.nummanzanas[i] = casesBehaviours[i].nummanzanas;
 
-                        list.posY[y] = casesBehaviours[y].transform.position.y;
-                        list.posZ[y] = casesBehaviours[y].transform.position.z;
-                        list.rotX[y] = casesBehaviours[y].transform.rotation.eulerAngles.x;
-                        list.rotY[y] = casesBehaviours[y].transform.rotation.eulerAngles.y;
-                        list.rotZ[y] = casesBehaviours[y].transform.rotation.eulerAngles.z;
-                        list.posX[y] = casesBehaviours[y].transform.position.x;
+                        list.posY[i] = casesBehaviours[i].transform.position.y;
+                        list.posZ[i] = casesBehaviours[i].transform.position.z;
+                        list.rotX[i] = casesBehaviours[i].transform.rotation.eulerAngles.x;
+                        list.rotY[i] = casesBehaviours[i].transform.rotation.eulerAngles.y;
+                        list.rotZ[i] = casesBehaviours[i].transform.rotation.eulerAngles.z;
+                        list.posX[i] = casesBehaviours[i].transform.position.x;
                         list.tienecaja = tienecaja;
                     }
 
@@ -469,8 +469,7 @@ namespace NewJob
 
                 // Rays reach 1.5 units, so the player must stand close to the box stack or the
                 // money to interact. Every collider on the ray is checked, not just the nearest.
-                RaycastHit[] raycastHitArray = Physics.RaycastAll(Camera.main.ScreenPointToRay(Input.mousePosition), 1.5f);
-                foreach (RaycastHit hit in raycastHitArray)
+                foreach (RaycastHit hit in Physics.RaycastAll(Camera.main.ScreenPointToRay(Input.mousePosition), 1.5f))
                 {
                     RayCajas(hit);
                     RayDinero(hit);
@@ -791,48 +790,48 @@ namespace NewJob
                     // acumulado but counted against that base's daily limit. If both counts are
                     // set, the first branch already zeroed acumulado, so the second pays nothing
                     // more.
-                    Base2Behaviour bas = FindObjectOfType<Base2Behaviour>();
-                    // bas is only dereferenced inside these branches, so a scene without a
+                    Base2Behaviour base2 = FindObjectOfType<Base2Behaviour>();
+                    // base2 is only dereferenced inside these branches, so a scene without a
                     // Base2Behaviour works as long as cajasllenasmetidasenotra stays zero.
                     if (cajasllenasmetidasenotra == 1)
                     {
                         FsmVariables.GlobalVariables.FindFsmFloat("PlayerMoney").Value += acumulado;
-                        bas.cajasllenasvendidas = bas.cajasllenasvendidas + 1;
+                        base2.cajasllenasvendidas = base2.cajasllenasvendidas + 1;
                         acumulado = 0;
                         cajasllenasmetidasenotra = 0;
                     }
                     if (cajasllenasmetidasenotra == 2)
                     {
                         FsmVariables.GlobalVariables.FindFsmFloat("PlayerMoney").Value += acumulado;
-                        bas.cajasllenasvendidas = bas.cajasllenasvendidas + 2;
+                        base2.cajasllenasvendidas = base2.cajasllenasvendidas + 2;
                         acumulado = 0;
                         cajasllenasmetidasenotra = 0;
                     }
                     if (cajasllenasmetidasenotra == 3)
                     {
                         FsmVariables.GlobalVariables.FindFsmFloat("PlayerMoney").Value += acumulado;
-                        bas.cajasllenasvendidas = bas.cajasllenasvendidas + 3;
+                        base2.cajasllenasvendidas = base2.cajasllenasvendidas + 3;
                         acumulado = 0;
                         cajasllenasmetidasenotra = 0;
                     }
                     if (cajasllenasmetidasenotra == 4)
                     {
                         FsmVariables.GlobalVariables.FindFsmFloat("PlayerMoney").Value += acumulado;
-                        bas.cajasllenasvendidas = bas.cajasllenasvendidas + 4;
+                        base2.cajasllenasvendidas = base2.cajasllenasvendidas + 4;
                         acumulado = 0;
                         cajasllenasmetidasenotra = 0;
                     }
                     if (cajasllenasmetidasenotra == 5)
                     {
                         FsmVariables.GlobalVariables.FindFsmFloat("PlayerMoney").Value += acumulado;
-                        bas.cajasllenasvendidas = bas.cajasllenasvendidas + 5;
+                        base2.cajasllenasvendidas = base2.cajasllenasvendidas + 5;
                         acumulado = 0;
                         cajasllenasmetidasenotra = 0;
                     }
                     if (cajasllenasmetidasenotra == 6)
                     {
                         FsmVariables.GlobalVariables.FindFsmFloat("PlayerMoney").Value += acumulado;
-                        bas.cajasllenasvendidas = bas.cajasllenasvendidas + 6;
+                        base2.cajasllenasvendidas = base2.cajasllenasvendidas + 6;
                         acumulado = 0;
                         cajasllenasmetidasenotra = 0;
                     }
@@ -840,28 +839,28 @@ namespace NewJob
                     if (cajasllenasmetidasenotra == 7)
                     {
                         FsmVariables.GlobalVariables.FindFsmFloat("PlayerMoney").Value += acumulado;
-                        bas.cajasllenasvendidas = bas.cajasllenasvendidas + 7;
+                        base2.cajasllenasvendidas = base2.cajasllenasvendidas + 7;
                         acumulado = 0;
                         cajasllenasmetidasenotra = 0;
                     }
                     if (cajasllenasmetidasenotra == 8)
                     {
                         FsmVariables.GlobalVariables.FindFsmFloat("PlayerMoney").Value += acumulado;
-                        bas.cajasllenasvendidas = bas.cajasllenasvendidas + 8;
+                        base2.cajasllenasvendidas = base2.cajasllenasvendidas + 8;
                         acumulado = 0;
                         cajasllenasmetidasenotra = 0;
                     }
                     if (cajasllenasmetidasenotra == 9)
                     {
                         FsmVariables.GlobalVariables.FindFsmFloat("PlayerMoney").Value += acumulado;
-                        bas.cajasllenasvendidas = bas.cajasllenasvendidas + 9;
+                        base2.cajasllenasvendidas = base2.cajasllenasvendidas + 9;
                         acumulado = 0;
                         cajasllenasmetidasenotra = 0;
                     }
                     if (cajasllenasmetidasenotra == 10)
                     {
                         FsmVariables.GlobalVariables.FindFsmFloat("PlayerMoney").Value += acumulado;
-                        bas.cajasllenasvendidas = bas.cajasllenasvendidas + 10;
+                        base2.cajasllenasvendidas = base2.cajasllenasvendidas + 10;
                         acumulado = 0;
                         cajasllenasmetidasenotra = 0;
                     }
