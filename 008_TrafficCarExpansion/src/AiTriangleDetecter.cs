@@ -10,14 +10,14 @@ namespace TrafficCarExpansion
     public class AiTriangleDetecter : MonoBehaviour
     {
         public Overtaking overtaking;
-        private Coroutine c;
+        private Coroutine avoidRoutine;
 
         void OnTriggerEnter(Collider other)
         {
             // Unity sends triggers to disabled behaviours too, so the detector checks itself.
             // Another car's detector trigger is named like a triangle too, and is left out.
-            if (enabled && c == null && other.name.ToLower().Contains("triangle") && other.GetComponent<AiTriangleDetecter>() == null)
-                c = StartCoroutine(AvoidTriangle());
+            if (enabled && avoidRoutine == null && other.name.ToLower().Contains("triangle") && other.GetComponent<AiTriangleDetecter>() == null)
+                avoidRoutine = StartCoroutine(AvoidTriangle());
         }
 
         IEnumerator AvoidTriangle()
@@ -30,7 +30,7 @@ namespace TrafficCarExpansion
             overtaking.blinkers.Blinker(0);
             overtaking.navi.LanePosition = overtaking.MyLane;
             overtaking.Reset();
-            c = null;
+            avoidRoutine = null;
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace TrafficCarExpansion
         public void StopCoroutines()
         {
             StopAllCoroutines();
-            c = null;
+            avoidRoutine = null;
         }
     }
 }

@@ -14,9 +14,9 @@ namespace TrafficCarExpansion
         private void Start()
         {
             spawner = GameObject.Find("TRAFFIC").transform.Find("VehiclesHighway/TrafficModCarSpawner").GetComponent<CarSpawner>();
-            GameObject gameOBJECT = new GameObject("SpawnerChecker");
-            gameOBJECT.transform.SetParent(GameObject.Find("TRAFFIC").transform);
-            parent = gameOBJECT.transform;
+            GameObject spawnerChecker = new GameObject("SpawnerChecker");
+            spawnerChecker.transform.SetParent(GameObject.Find("TRAFFIC").transform);
+            parent = spawnerChecker.transform;
 
             // Cubes are named by index, matching IndexToTP in CarSpawnerTester. SpawnRot must be
             // at least as long as SpawnPos.
@@ -34,14 +34,14 @@ namespace TrafficCarExpansion
                 cube.transform.eulerAngles = spawner.SpawnRot[i];
             }
 
-            GameObject gameOBJECT2 = new GameObject("OtherChecker");
-            gameOBJECT2.transform.SetParent(GameObject.Find("TRAFFIC").transform);
+            GameObject otherChecker = new GameObject("OtherChecker");
+            otherChecker.transform.SetParent(GameObject.Find("TRAFFIC").transform);
 
             // Only direct children of VehiclesHighway present at Start get a marker.
             foreach (Transform car in GameObject.Find("TRAFFIC").transform.Find("VehiclesHighway"))
             {
                 GameObject cube = GameObject.CreatePrimitive(PrimitiveType.Cube);
-                cube.transform.SetParent(gameOBJECT2.transform);
+                cube.transform.SetParent(otherChecker.transform);
                 cube.transform.localScale = new Vector3(1, 1, 1);
                 cube.transform.GetComponent<MeshRenderer>().material.color = Color.red;
                 cube.name = car.name;
@@ -53,8 +53,8 @@ namespace TrafficCarExpansion
                     Destroy(cube);
             }
 
-            GameObject gameOBJECT3 = new GameObject("UniqueChecker");
-            gameOBJECT3.transform.SetParent(GameObject.Find("TRAFFIC").transform);
+            GameObject uniqueChecker = new GameObject("UniqueChecker");
+            uniqueChecker.transform.SetParent(GameObject.Find("TRAFFIC").transform);
 
             // FindObjectsOfTypeAll also returns inactive objects and assets, so spawners on
             // disabled objects are marked too.
@@ -64,7 +64,7 @@ namespace TrafficCarExpansion
             for (int i = 0; i < truckS.Length; i++)
             {
                 GameObject cube = GameObject.CreatePrimitive(PrimitiveType.Cube);
-                cube.transform.SetParent(gameOBJECT3.transform);
+                cube.transform.SetParent(uniqueChecker.transform);
                 cube.transform.localScale = new Vector3(1, 1, 1);
                 cube.transform.GetComponent<MeshRenderer>().material.color = Color.blue;
                 cube.name = truckS[i].prefab.name;
@@ -75,7 +75,7 @@ namespace TrafficCarExpansion
             for (int i = 0; i < carS.Length; i++)
             {
                 GameObject cube = GameObject.CreatePrimitive(PrimitiveType.Cube);
-                cube.transform.SetParent(gameOBJECT3.transform);
+                cube.transform.SetParent(uniqueChecker.transform);
                 cube.transform.localScale = new Vector3(1, 1, 1);
                 cube.transform.GetComponent<MeshRenderer>().material.color = Color.blue;
                 cube.name = carS[i].prefab.name;
@@ -86,7 +86,7 @@ namespace TrafficCarExpansion
             // Only a position is read from SundayCarSpawner, so this marker gets a fixed 90° yaw
             // and stays untinted.
             GameObject cube2 = GameObject.CreatePrimitive(PrimitiveType.Cube);
-            cube2.transform.SetParent(gameOBJECT3.transform);
+            cube2.transform.SetParent(uniqueChecker.transform);
             cube2.transform.localScale = Vector3.one;
             cube2.name = "SundayMuscle";
             cube2.transform.position = GameObject.Find("TRAFFIC").transform.Find("VehiclesHighway/TrafficModCarSpawner/UniqueCarSpawner").GetComponent<SundayCarSpawner>().Pos;

@@ -12,11 +12,12 @@ namespace TrafficCarExpansion
             Spawn();
         }
 
-        // b is set after the first OnEnable, which follows Awake, so the first load rolls once.
+        // enabledBefore is set after the first OnEnable, which follows Awake, so the first load
+        // rolls once.
         private void OnEnable()
         {
-            if(b) Spawn();
-            b = true;
+            if(enabledBefore) Spawn();
+            enabledBefore = true;
         }
 
         /// <summary>
@@ -48,6 +49,6 @@ namespace TrafficCarExpansion
             }
         }
 
-        private bool b = false;
+        private bool enabledBefore = false;
     }
 }

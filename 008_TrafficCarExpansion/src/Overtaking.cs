@@ -38,8 +38,8 @@ namespace TrafficCarExpansion
         public float AggressionMin = 5;
         public float AggressionMax = 30;
         private float SpeedDifference;
-        private Coroutine c;
-        private Coroutine ab;
+        private Coroutine overtakeRoutine;
+        private Coroutine abortRoutine;
         float TimerSpeedReset = 0;
         private bool PauseOvertaking = false;
         private float PauseTimer = 0;
@@ -58,8 +58,8 @@ namespace TrafficCarExpansion
 
         /// <summary>
         /// Starts an overtake only when idle, not braking and not in the pause after Reset, and
-        /// only when the car ahead is within 0.5 of MyLane. A non-null c prevents a second
-        /// coroutine.
+        /// only when the car ahead is within 0.5 of MyLane. A non-null overtakeRoutine prevents a
+        /// second coroutine.
         /// </summary>
         void Update()
         {
@@ -70,8 +70,8 @@ namespace TrafficCarExpansion
                 {
                     if (Mathf.Abs(raycast.OtherLane - MyLane) <= 0.5)
                     {
-                        if (c == null)
-                            c = StartCoroutine(Overtake());
+                        if (overtakeRoutine == null)
+                            overtakeRoutine = StartCoroutine(Overtake());
                     }
                 }
             }
@@ -89,8 +89,8 @@ namespace TrafficCarExpansion
                 {
                     if (Mathf.Abs(LanePassing - raycast.OtherLane) <= 0.5)
                     {
-                        if (ab == null)
-                            ab = StartCoroutine(AbortOvertake());
+                        if (abortRoutine == null)
+                            abortRoutine = StartCoroutine(AbortOvertake());
                     }
                 }
             }
@@ -119,8 +119,8 @@ namespace TrafficCarExpansion
         }
 
         /// <summary>
-        /// Every exit path clears c, and IsOvertaking once it has been set, so Update can start the
-        /// next attempt.
+        /// Every exit path clears overtakeRoutine, and IsOvertaking once it has been set, so Update
+        /// can start the next attempt.
         /// </summary>
         IEnumerator Overtake()
         {
@@ -128,7 +128,7 @@ namespace TrafficCarExpansion
             if (controls.SpeedCurrentKMH < 35)
             {
                 Impatience = 0;
-                c = null;
+                overtakeRoutine = null;
                 yield break;
             }
 
@@ -137,7 +137,7 @@ namespace TrafficCarExpansion
             if (otherVehicle == null)
             {
                 Impatience = 0;
-                c = null;
+                overtakeRoutine = null;
                 yield break;
             }
 
@@ -148,7 +148,7 @@ namespace TrafficCarExpansion
             {
                 otherVehicle = null;
                 Impatience = 0;
-                c = null;
+                overtakeRoutine = null;
                 yield break;
             }
 
@@ -167,7 +167,7 @@ namespace TrafficCarExpansion
                     else if (DetectTimer >= 2.5f)
                     {
                         otherVehicle = null;
-                        c = null;
+                        overtakeRoutine = null;
                         yield break;
                     }
                     yield return null;
@@ -185,7 +185,7 @@ namespace TrafficCarExpansion
             {
                 braking.CheckAndStartCoroutine();
                 IsOvertaking = false;
-                c = null;
+                overtakeRoutine = null;
                 yield break;
             }
 
@@ -210,7 +210,7 @@ namespace TrafficCarExpansion
                 controls.BrakeForce = 0;
                 yield return new WaitForSeconds(2);
                 IsOvertaking = false;
-                c = null;
+                overtakeRoutine = null;
                 yield break;
             }
 
@@ -237,7 +237,7 @@ namespace TrafficCarExpansion
                         Impatience++;
                         yield return new WaitForSeconds(1);
                         IsOvertaking = false;
-                        c = null;
+                        overtakeRoutine = null;
                         //Reset to original speeds if distance is over 140 meters
                         if (Distance > 140)
                             Reset();
@@ -284,7 +284,7 @@ namespace TrafficCarExpansion
                             yield return new WaitForSeconds(WaitDistanceCheck);
                             Reset();
                             IsOvertaking = false;
-                            c = null;
+                            overtakeRoutine = null;
                             yield break;
                         }
                         else
@@ -366,14 +366,14 @@ namespace TrafficCarExpansion
                 Reset();
                 otherVehicle = null;
                 IsOvertaking = false;
-                c = null;
+                overtakeRoutine = null;
             }
             else
             {
                 Impatience++;
                 Reset();
                 IsOvertaking = false;
-                c = null;
+                overtakeRoutine = null;
             }
         }
 
@@ -435,8 +435,8 @@ namespace TrafficCarExpansion
             IsOvertaking = false;
             AbortingOvertake = false;
             CheckAbort = false;
-            c = null;
-            ab = null;
+            overtakeRoutine = null;
+            abortRoutine = null;
             Reset();
         }
 
@@ -448,8 +448,8 @@ namespace TrafficCarExpansion
         {
             AbortingOvertake = true;
             CheckAbort = false;
-            StopCoroutine(c);
-            c = null;
+            StopCoroutine(overtakeRoutine);
+            overtakeRoutine = null;
             IsOvertaking = false;
             blinkers.Blinker(0);
             yield return new WaitForSeconds(0.1f);
@@ -467,7 +467,7 @@ namespace TrafficCarExpansion
             }
             controls.BrakeForce = 0;
             Reset();
-            ab = null;
+            abortRoutine = null;
             AbortingOvertake = false;
         }
 

@@ -73,7 +73,7 @@ namespace TrafficCarExpansion
                         if (!selectedCar.activeSelf)
                             selectedCar.SetActive(true);
 
-                        CarGoesToPerajarvi car2 = selectedCar.AddComponent<CarGoesToPerajarvi>();
+                        selectedCar.AddComponent<CarGoesToPerajarvi>();
                     }    
                     else
                         pause = false;

@@ -30,17 +30,16 @@ namespace TrafficCarExpansion
                 // nothing. For example, 0.7 and 0.2 leave 10% empty.
                 if (selection < Props1Chance)
                 {
-                    // Range(int, int) returns an int that excludes the max. Stored as a float, it
-                    // is cast back when used as an index.
-                    float index = UnityEngine.Random.Range(0, props1.Length);
-                    picked = props1[(int)index];
+                    // Range(int, int) returns an int that excludes the max.
+                    int index = UnityEngine.Random.Range(0, props1.Length);
+                    picked = props1[index];
 
                     if (picked != null) picked.SetActive(true);
                 }
                 else if (selection < Props1Chance + Props2Chance)
                 {
-                    float index = UnityEngine.Random.Range(0, props2.Length);
-                    picked = props2[(int)index];
+                    int index = UnityEngine.Random.Range(0, props2.Length);
+                    picked = props2[index];
 
                     if (picked != null) picked.SetActive(true);
                 }

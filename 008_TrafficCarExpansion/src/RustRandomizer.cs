@@ -11,9 +11,9 @@ namespace TrafficCarExpansion
 
         void Start()
         {
-            float f = UnityEngine.Random.value;
+            float chance = UnityEngine.Random.value;
             // Chance is a fraction compared with Random.value, so 0.2 means about 20%.
-            if (f < Chance) SetRust();
+            if (chance < Chance) SetRust();
         }
 
         public void SetRust()

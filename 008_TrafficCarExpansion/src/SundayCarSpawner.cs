@@ -18,12 +18,12 @@ namespace TrafficCarExpansion
 
         private GameObject SpawnedCar;
         private bool Spawned = false;
-        private bool b = false;
+        private bool enabledBefore = false;
         public Transform parent;
 
         /// <summary>
-        /// Rolls once in Awake. b, set by the OnEnable that follows Awake, lets later enables roll
-        /// again.
+        /// Rolls once in Awake. enabledBefore, set by the OnEnable that follows Awake, lets later
+        /// enables roll again.
         /// </summary>
         private void Awake()
         {
@@ -32,8 +32,8 @@ namespace TrafficCarExpansion
 
         private void OnEnable()
         {
-            if (!Spawned && b) StartCoroutine(SpawnMuscle());
-            b = true;
+            if (!Spawned && enabledBefore) StartCoroutine(SpawnMuscle());
+            enabledBefore = true;
         }
 
         /// <summary>

@@ -58,8 +58,8 @@ namespace TrafficCarExpansion
             var assets = LoadAssets.LoadBundle(Properties.Resources.bundle);
             var carspawner = assets.LoadAsset<GameObject>("CarSpawner.prefab");
             var uniqueCarSpawner = assets.LoadAsset<GameObject>("UniqueCarSpawner.prefab");
-            var routesNew = assets.LoadAsset<GameObject>("Brakezones_Modded.prefab");
-            var brakezonesNew = assets.LoadAsset<GameObject>("Routes_Modded.prefab");
+            var brakezonesNew = assets.LoadAsset<GameObject>("Brakezones_Modded.prefab");
+            var routesNew = assets.LoadAsset<GameObject>("Routes_Modded.prefab");
             // Unload(false) frees the bundle but keeps the assets loaded above, which are still
             // cloned below.
             assets.Unload(false);
@@ -69,11 +69,11 @@ namespace TrafficCarExpansion
             var cars = traff.transform.Find("VehiclesHighway").gameObject;
 
             // adds routes/brakezones
-            var newBrakezones = GameObject.Instantiate(routesNew); // instantiate the modded route(see function for specifics)
+            var newBrakezones = GameObject.Instantiate(brakezonesNew); // instantiate the modded route(see function for specifics)
             newBrakezones.name = "Brakezones_Modded";
             ParentObj(newBrakezones.transform, traff.transform.Find("Routes"));
 
-            var newRoutes = GameObject.Instantiate(brakezonesNew); // instantiate the modded route(see function for specifics)
+            var newRoutes = GameObject.Instantiate(routesNew); // instantiate the modded route(see function for specifics)
             newRoutes.name = "Routes_Modded";
             ParentObj(newRoutes.transform, traff.transform.Find("Routes"));
 
@@ -96,7 +96,7 @@ namespace TrafficCarExpansion
             if (!disable_regen.GetValue()) handler.DontRegenCars = true;
             handler.minCars = min_spawns.GetValue();
             handler.maxCars = max_spawns.GetValue();
-            NewCarSpawner.gameObject.SetActive(true);
+            NewCarSpawner.SetActive(true);
 
             var UniqueSpawner = GameObject.Instantiate(uniqueCarSpawner); // spawns the unique car spawner thing
             UniqueSpawner.transform.SetParent(NewCarSpawner.transform);
@@ -115,8 +115,8 @@ namespace TrafficCarExpansion
             // Destroys the loaded prefab assets. The clones created above stay in the scene.
             GameObject.Destroy(carspawner);
             GameObject.Destroy(uniqueCarSpawner);
-            GameObject.Destroy(routesNew);
             GameObject.Destroy(brakezonesNew);
+            GameObject.Destroy(routesNew);
 
             // disable default traffic
             var FSM = cars.GetPlayMaker("GreenMenace"); // gets vanilla green menace fsm
@@ -166,7 +166,7 @@ namespace TrafficCarExpansion
         {
             float dist = 999999;
             Transform TheChosenWaypoint = null;
-            foreach (Transform waypoint in GameObject.Find("TRAFFIC").transform.Find("Routes/Highway").transform)
+            foreach (Transform waypoint in GameObject.Find("TRAFFIC").transform.Find("Routes/Highway"))
             {
                 float NewDistance = Vector3.Distance(waypoint.position, GameObject.Find("PLAYER").transform.position);
                 if (NewDistance < dist)

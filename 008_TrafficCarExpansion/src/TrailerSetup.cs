@@ -35,7 +35,7 @@ namespace TrafficCarExpansion
             // brake lights read the towing car's AI and dynamics.
             trailer.GetComponent<CharacterJoint>().connectedBody = rig;
             LaneCheckFSM check = trailer.GetComponent<LaneCheckFSM>();
-            check.navi = parent.transform.Find("Overtaking").GetComponent<AiNavigation>();
+            check.navi = parent.Find("Overtaking").GetComponent<AiNavigation>();
             check.throttle = parent.GetComponent<AiControls>();
             Brakelights bl = trailer.transform.Find("CarLightsNPC").GetComponent<Brakelights>();
             bl.dyna = parent.GetComponent<CarDynamics>();
